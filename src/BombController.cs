@@ -1,0 +1,93 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class BombController : MonoBehaviour {
+	public string Name = "" + Random.Range (-9223372036854775005f, 9223372036854775807f);
+
+	public BombMain[] Bombs;
+
+	public bool Explosed;
+
+	public float Timer = 20f,
+	Radius = 15;
+
+	public Transform ExplosionPoint;
+
+	public GameObject Explosion, All;
+	public bool StartExplosion;
+	public GameObject DestroyObject;
+	public float DMG;
+	public AudioSource Audio;
+	public AudioClip ExplosionClip;
+
+	public GameObject ExplosedSmoke;
+	public ExplosionType Explosiontype;
+	bool Enabled;
+	
+	void Start () {
+		All.SetActive(true);
+		DestroyObject.SetActive(true);
+		Enabled = true;
+	}
+	
+	void Update () {
+		if (!Explosed) {
+			if (!StartExplosion && !Explosed) {
+				var m = 0;
+				foreach (var c in Bombs) {
+					if (c.Armed) {
+						if (c.Armed != c.LastArmed) {
+							c.Bomb[0].SetActive(false);
+							c.Bomb[1].SetActive(true);
+						}
+						m++;
+					}else if (c.Armed != c.LastArmed) {
+						c.Bomb[0].SetActive(true);
+						c.Bomb[1].SetActive(false);
+					}
+					
+					c.LastArmed = c.Armed;
+				}
+				if (m == Bombs.Length) {
+					Virtual.Weapons.ReadyExplosion(Timer);
+					StartExplosion = true;
+					Invoke ("explosion", Timer);
+				}
+			}
+		}else{
+			if (Enabled) {
+				All.SetActive(false);
+				DestroyObject.SetActive(false);
+				if (Explosiontype == ExplosionType.Enable) {
+					ExplosedSmoke.SetActive(true);
+				}
+				enabled = false;
+				Enabled = false;
+			}
+		}
+	}
+
+	void explosion () {
+		Explosed = true;
+		foreach (BombMain b in Bombs) {
+			Virtual.Instantiate(Explosion, b.transform.position, b.transform.rotation,Where.Local);
+		}
+		Collider[] cols = Physics.OverlapSphere (ExplosionPoint.position, Radius);
+		MainHealth health = null;
+		ToAI ai = null;
+		foreach (var c in cols) {
+			ai = c.GetComponent<ToAI>();
+			health = c.GetComponent<MainHealth> ();
+			if (ai) {ai.ApplyDamage (DMG);}
+			if (health) {
+				if (!Virtual.inNetwork){health.ApplyDamage(DMG, false);}else{
+					health.View.RPC ("ApplyDamage", PhotonTargets.All, DMG, false);}
+			}
+		}
+		Audio.PlayOneShot (ExplosionClip);
+	}
+
+	void OnDrawGizmos () {
+		Gizmos.DrawWireSphere (ExplosionPoint.position, Radius);
+	}
+}

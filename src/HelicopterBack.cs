@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class HelicopterBack : MonoBehaviour
+{
+	public GameObject Helicopter;
+	public Animator HelicopterAnim;
+	public GameObject Soldier;
+	public Transform[] Soldiers;
+	int last = 0;
+
+	void Start () 
+	{
+		Helicopter.SetActive(false);
+	}
+
+	void ActivateMission()
+	{
+		Virtual.Weapons.ReadyTimer(60);
+		Helicopter.SetActive(true);
+		HelicopterAnim.SetTrigger("Play");
+		SpawnSoldiers();
+	}
+
+	void SpawnSoldiers()
+	{
+		Virtual.Instantiate(Soldier, Soldiers[last].position, Soldiers[last].rotation, Where.Local);
+
+		Invoke("SpawnSoldiers", 30);
+	}
+}

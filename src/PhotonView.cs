@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Off is 0, so an unset value means no synchronization.
+/// </summary>
+public enum ViewSynchronization { Off, ReliableDeltaCompressed, Unreliable, UnreliableOnChange }
+public enum OnSerializeTransform { OnlyPosition, OnlyRotation, OnlyScale, PositionAndRotation, All }
+public enum OnSerializeRigidBody { OnlyVelocity, OnlyAngularVelocity, All }
+public enum OwnershipOption { Fixed, Takeover, Request }

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ProfileControl : MonoBehaviour
+{
+
+    public Image PlayerImg;
+    public Text Username;
+    public GameObject All;
+
+    Sprite nSprite;
+    void Start()
+    {
+        // Placeholder reference, compared in Update to detect assignment.
+        nSprite = PlayerImg.sprite;
+    }
+
+    void Update()
+    {
+        // Runs only while the placeholder remains, so the avatar sprite is created once.
+        if (PlayerImg.sprite == nSprite)
+        {
+
+            if (GooglePlayManager.Instance.player != null && GooglePlayManager.Instance.player.hasIconImage)
+            {
+                All.SetActive(true);
+                PlayerImg.sprite = Sprite.Create(GooglePlayManager.Instance.player.icon, new Rect(0, 0, Virtual.Native.Sprite.width, Virtual.Native.Sprite.height), Vector2.zero);
+                Username.text = GooglePlayManager.Instance.player.name;
+
+            }
+            else
+            {
+                All.SetActive(false);
+            }
+        }
+    }
+}
