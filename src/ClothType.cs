@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public enum ClothType
 {
-    HairStyle, Face, Helmet, Mask, Shirt, Backpack, Bodykit, Bag, Vest, Pants, Shoes
+    HairStyle, Face, Helmet, Mask, Shirt, Backpack, Bodykit, Bag, Vest, Pants, Shoes, None
 }

@@ -54,7 +54,7 @@ public class Exploser : MonoBehaviour {
                 I.ApplyDamage(DMG);
             }
         }
-        if (Explosiontype == ExplosionType.ActiveDead)
+        if (Explosiontype == ExplosionType.Disable)
         {
             All.SetActive(false);
         }

@@ -57,23 +57,6 @@ public enum ScreenPosition
     LowerMiddle,
     LowerRight
 }
-public enum SyncRange
-{
-    Lerp,
-    Slerp,
-    OnlySync
-}
-public enum SyncType
-{
-    All,
-    Position,
-    Rotation
-}
-public enum SyncWorkType
-{
-    Normal,
-    Venhicles
-}
 public enum TargetEnum
 {
     Height,

@@ -153,7 +153,7 @@ public class Gun : MonoBehaviour
 		// Semi weapons are gated on the reserve count and auto weapons on the magazine count,
 		// matching which counter fire() decrements.
 		if (Mobile.GetKeyDown (KeyCode.Mouse0) && FType == FireType.Semi && MyInfo.AmmoHas > 0
-		    || Mobile.GetKey (KeyCode.Mouse0) && FType == FireType.Auto && MyInfo.AmmoIn > 0) {
+		    || Mobile.GetKey (KeyCode.Mouse0) && FType == FireType.Queue && MyInfo.AmmoIn > 0) {
 
 			if (!FireNaw && !ReloadingNaw) {
 				Fire ();
@@ -265,7 +265,7 @@ public class Gun : MonoBehaviour
 
 
 		FireNaw = true;
-		if (FType == FireType.Auto) {
+		if (FType == FireType.Queue) {
 			Weapons.MinusCurWeaponAmmo (1);
 		} else {
 			Weapons.MinusCurWeaponHasAmmo (1);

@@ -231,9 +231,9 @@ public class MenuController : MonoBehaviour
                 WeaponInfo Save = GetWeaponSave(Virtual.Save.GarantedSave.Weapons[i]);
                 WeaponClass Class = GetWeaponBase(Virtual.Save.GarantedSave.Weapons[i]);
                 WeaponChangers[i].AmmoInfo.enabled = GetWeaponBase(Virtual.Save.GarantedSave.Weapons[i]).NeedAmmoShow;
-                WeaponChangers[i].AmmoInfo.text = "" + Save.Ammo + "/" + Save.HasAmmo;
                 if (Save != null)
                 {
+                    WeaponChangers[i].AmmoInfo.text = "" + Save.Ammo + "/" + Save.HasAmmo;
                     WeaponChangers[i].Image.sprite = Class.Texture2D;
                 }
                 else

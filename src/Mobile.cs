@@ -67,7 +67,7 @@ public class Mobile : MonoBehaviour {
     bool LastRun;
 	// Update is called once per frame
 	void Update () {
-        if(Runtime == RuntimePlatform.WindowsEditor)
+        if(Runtime == RuntimePlatform.PC)
         {
             if(GetKey(KeyCode.LeftShift))
             {
@@ -109,7 +109,7 @@ public class Mobile : MonoBehaviour {
             bool hasRotate = false;
             if(Input.touches.Length > 0)
             {
-                if((NeedGameControl && Virtual.GameControl.curMenu == GameControl.GameMenu.InGame) || !NeedGameControl)
+                if((NeedGameControl && Virtual.GameControl.curMenu == GameMenu.Game) || !NeedGameControl)
                 {
                     foreach(Touch touch in Input.touches)
                     {

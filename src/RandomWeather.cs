@@ -13,6 +13,7 @@ public class RandomWeather : MonoBehaviour {
 		uniStormSystem = GameObject.Find("UniStormSystemEditor");
 
 		uniStormSystemScript = uniStormSystem.GetComponent<UniStormWeatherSystem_C>();
+		Virtual.Weather = uniStormSystemScript;
 	
 
 	}

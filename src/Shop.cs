@@ -288,7 +288,8 @@ public class Shop : MonoBehaviour
         ItemInShop Item = Items[id];
         switch (Item.BuyType)
         {
-            case BuyItemType.Money:
+            case BuyItemType.Consumed:
+            case BuyItemType.NoConsumed:
                 SA_Singleton<AndroidInAppPurchaseManager>.Instance.Purchase(Item.Key, NoSecurity.GenerateKey());
                 break;
             case BuyItemType.Coins:

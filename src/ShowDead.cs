@@ -38,6 +38,7 @@ public class ShowDead : MonoBehaviour {
         if (e)
         {
             Count = Dead.Players.Count;
+            for (int i = 0; i < Ready.Length; i++) Ready[i].All.SetActive(i < Count);
             if (Count > 0)
             {
                 DeadPlayerSync Ds = null;

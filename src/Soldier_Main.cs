@@ -588,7 +588,7 @@ public class Soldier_Main: MonoBehaviour {
 		}
 	}
 
-	public MissionDoType MissionType;
+	public MissionType MissionType;
 
 	public int MyMissionId;
 	public bool NeedMission;
@@ -606,7 +606,7 @@ public class Soldier_Main: MonoBehaviour {
 		Virtual.Instantiate(Weapon.Prefab, Weapon.MainObject.transform.position, Weapon.MainObject.transform.rotation, Where.Local);
 		
 		if(NeedMission) {
-			if(MissionType == MissionDoType.Kill) {			
+			if(MissionType == MissionType.Kill) {			
 				Virtual.LocalMission.Missions[MyMissionId].Killed ++;
 			}
 		}

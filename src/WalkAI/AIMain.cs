@@ -24,7 +24,7 @@ namespace WalkAI
         Mobile myEnemy;
         public Transform curEnemy {
             get {
-                return null;
+                return myEnemy ? myEnemy.transform : null;
             }
             set {
                 myEnemy = value.GetComponent<Mobile>();
@@ -74,6 +74,7 @@ namespace WalkAI
                     if ((View.isMine && InNetwork) || !InNetwork)
                     {
                         GetMoreEnemy();
+                        ChangeState();
                     }
                 }
                 agent.speed = Speed;
@@ -148,6 +149,7 @@ namespace WalkAI
                 Invoke("GetMoreEnemy", GetEnemyTime);
                 if (AiState == AIState.Patrol)
                 {
+                    MyEnemys = GameObject.FindGameObjectsWithTag(EnemyName);
                     float minDist = Mathf.Infinity;
                     Transform enemyTrans = null;
                     foreach (GameObject t in MyEnemys)

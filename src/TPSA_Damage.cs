@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TPSA_Damage
+{
+    public RaycastHit hit;
+    public Collider collider;
+    public Ray ray;
+    public float Damage;
+    public float Power;
+}

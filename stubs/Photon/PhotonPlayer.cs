@@ -1,0 +1,41 @@
+// Stand-in for Photon PUN and the Photon Cloud: the player of this client (the only one), its properties and score.
+using ExitGames.Client.Photon;
+
+public class PhotonPlayer
+{
+	public string name = "";
+
+	public int ID { get; internal set; }
+
+	public Hashtable customProperties { get; private set; }
+
+	internal PhotonPlayer()
+	{
+		ID = -1;
+		customProperties = new Hashtable();
+	}
+
+	public bool isLocal { get { return this == PhotonNetwork.player; } }
+
+	public void SetCustomProperties(Hashtable propertiesToSet)
+	{
+		foreach (var property in propertiesToSet)
+			customProperties[property.Key] = property.Value;
+	}
+
+	public int GetScore()
+	{
+		object score = customProperties["score"];
+		return score == null ? 0 : (int)score;
+	}
+
+	public void SetScore(int newScore)
+	{
+		SetCustomProperties(new Hashtable() { { "score", newScore } });
+	}
+
+	public void AddScore(int scoreToAddToCurrent)
+	{
+		SetScore(GetScore() + scoreToAddToCurrent);
+	}
+}
