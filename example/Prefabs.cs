@@ -39,9 +39,9 @@ public static partial class Scenes
 
 	public static readonly string[] Loadout = { "AK", "Axe", "Flamethrower", "Grenade" };
 
-	// Cloth name and slot type; the 11 worn slots are hair, face, then Helmet..Shoes.
+	// Cloth name and slot type (hair is None: ClothSync shows it only when no worn cloth hides it); the 11 worn slots are hair, face, then Helmet..Shoes.
 	public static readonly string[] ClothNames = { "Hair1", "Hair2", "Hair3", "Helmet1", "Mask1", "Shirt1", "Shirt2", "Backpack1", "Bodykit1", "Bag1", "Vest1", "Pants1", "Pants2", "Shoes1", "Shoes2" };
-	public static readonly ClothType[] ClothTypes = { ClothType.HairStyle, ClothType.HairStyle, ClothType.HairStyle, ClothType.Helmet, ClothType.Mask, ClothType.Shirt, ClothType.Shirt, ClothType.Backpack, ClothType.Bodykit, ClothType.Bag, ClothType.Vest, ClothType.Pants, ClothType.Pants, ClothType.Shoes, ClothType.Shoes };
+	public static readonly ClothType[] ClothTypes = { ClothType.None, ClothType.None, ClothType.None, ClothType.Helmet, ClothType.Mask, ClothType.Shirt, ClothType.Shirt, ClothType.Backpack, ClothType.Bodykit, ClothType.Bag, ClothType.Vest, ClothType.Pants, ClothType.Pants, ClothType.Shoes, ClothType.Shoes };
 
 	// A ClothSync with one model object per cloth under parent.
 	public static ClothSync Clothes(GameObject g, Transform parent, PhotonView view, bool onlySync)

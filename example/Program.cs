@@ -228,7 +228,7 @@ public static class Program
 	{
 		if (s == null)
 		{
-			return t.IsValueType ? Activator.CreateInstance(t) : null;
+			return t == typeof(string) ? "" : t.IsValueType ? Activator.CreateInstance(t) : null;
 		}
 		if (t == typeof(string))
 		{

@@ -277,6 +277,11 @@ public class TPSA_PlayerInventory : MonoBehaviour
             Weapons[newPositionForItem].isMoving = false;
         }
 
+        bool empty = target.Empty, locked = target.Locked;
+        target.Empty = movingItem.Empty; target.Locked = movingItem.Locked;
+        movingItem.Empty = empty; movingItem.Locked = locked;
+        string qtdText = target.ItemQtd.text; target.ItemQtd.text = movingItem.ItemQtd.text; movingItem.ItemQtd.text = qtdText;
+
         itname = null;
         itemDesc = null;
         img = null;

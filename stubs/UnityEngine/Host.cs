@@ -249,7 +249,7 @@ namespace UnityEngine
 			}
 			AsyncOperation op = new AsyncOperation();
 			pendingOps.Add(op);
-			if (phase == Idle && !loading) LoadNow(index);
+			if (phase == Idle && !loading && sceneIndex < 0) LoadNow(index);
 			else pendingScene = index;
 			return op;
 		}
