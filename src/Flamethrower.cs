@@ -146,6 +146,7 @@ public class Flamethrower : MonoBehaviour
 	}
 	void End()
 	{
+        if (!NawNoUpdate)
         NoUpdate();
 	}
 	void Update()
