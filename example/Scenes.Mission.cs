@@ -32,6 +32,8 @@ public static partial class Scenes
 		Native();
 		Ground(Origin.x, Origin.z);
 		Control();
+		// The intro starts before the player's Loader marks it seen.
+		VideoControl intro = Add<VideoControl>("Intro");
 		GameObject player = Player(At("Player", 0, 0));
 		Weapons weapons = player.GetComponent<Weapons>();
 		MakeShop(true, weapons, player.GetComponent<MainHealth>());
@@ -42,7 +44,6 @@ public static partial class Scenes
 		GameObject enemies = Off(Go("Enemies"));
 		SceneStarter starter = Add<SceneStarter>("SceneStarter");
 		starter.StartObjects = new GameObject[] { enemies };
-		VideoControl intro = Add<VideoControl>("Intro");
 		GameObject terrain = Go("Terrain");
 		intro.terrain = terrain.AddComponent<Terrain>();
 		intro.TerrainObject = Go("Trees", terrain.transform);

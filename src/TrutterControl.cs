@@ -60,7 +60,7 @@ public class TrutterControl : MonoBehaviour {
     {
         if (MyPlayer)
         {
-            DistanceNaw = Vector2.Distance(MyPlayer.position, myPosition);
+            DistanceNaw = Vector3.Distance(MyPlayer.position, MyPosition);
         }
         else
         {

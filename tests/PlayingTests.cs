@@ -9,9 +9,10 @@ public class PlayingTests : GameTest
 		get { return Get<Weapons>("Player"); }
 	}
 
+	// Into the mission: the first visit plays the 3 s intro.
 	void Play()
 	{
-		Do("Menu ChangeMenu Singleplayer", "wait 5");
+		Do("Menu ChangeMenu Singleplayer", "wait 8");
 	}
 
 	ItemInfer Drop(float x, string name)

@@ -1,0 +1,241 @@
+using System;
+using System.IO;
+using System.Text.Json;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WalkAI;
+using Xunit;
+
+public class MissionTests : GameTest
+{
+	MainHealth Health
+	{
+		get { return Get<MainHealth>("Player"); }
+	}
+
+	// Into the mission, past the 3 s intro of a first visit.
+	void Enter()
+	{
+		Do("Menu ChangeMenu Singleplayer", "wait 3.1");
+	}
+
+	// Runs the game a quarter second at a time until the condition holds (at most the given seconds).
+	void Until(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.25f)
+		{
+			Do("wait 0.25");
+		}
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void Job25_KillAndDestroyMissionsEndThenHelicopterWaves()
+	{
+		Enter();
+		MissionLocal ml = Get<MissionLocal>("Missions");
+		Assert.Null(Obj("Helicopter"));
+		Do("Hitbox ApplyDamage 100", "wait 0.1");
+		Assert.Equal(1, ml.CurMission);
+		Do("Bomb1 Armed true", "Bomb2 Armed true", "wait 20.5");
+		Assert.Equal(2, ml.CurMission);
+		Assert.NotNull(Obj("Helicopter"));
+		Assert.Contains(Screen, s => s.StartsWith("0:5"));
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<Soldier_Main>());
+		Do("wait 30");
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Soldier_Main>().Length);
+	}
+
+	[Fact]
+	public void Job26_CheckpointSavesOnceAndReloadRestores()
+	{
+		Enter();
+		Do("Player position 100,0,108", "wait 1", "Player SetKey Mouse0", "Player SetKeyUp Mouse0", "wait 0.5",
+			"Shop TryBuy 6", "Hitbox ApplyDamage 100", "Bomb1 Armed true", "TurretModel ApplyDamage 60",
+			"Player position 100,0,85", "wait 0.2");
+		string file = Path.Combine(Data, "Save.ks");
+		string text = File.ReadAllText(file);
+		SaveInfo s = JsonSerializer.Deserialize<SaveInfo>(text, new JsonSerializerOptions { IncludeFields = true });
+		Assert.True(s.HasInfo);
+		Assert.Equal("Mission1", s.SceneName);
+		Assert.Equal(85, s.transform.Position[2], 2);
+		Assert.Equal(new float[] { 50, 100 }, new[] { s.Health, s.Armor });
+		Assert.Equal(29, s.Weapons[0].Ammo);
+		Assert.True(s.SaveControlPoint[0].Activated);
+		Assert.True(s.Trutter[0].Explosed);
+		Assert.Equal(new[] { true, false }, s.Bombs[0].Actived);
+		Assert.Equal(1, s.curMission);
+		Assert.Equal(1, s.Missions[0].Killed);
+		Do("Bomb2 Armed true", "Player position 100,0,100", "wait 0.1", "Player position 100,0,85", "wait 0.1");
+		Assert.Equal(text, File.ReadAllText(file));
+
+		Program.Start();
+		Enter();
+		Assert.Equal(85, Obj("Player").transform.position.z, 2);
+		Assert.Equal(new float[] { 50, 100 }, new[] { Health.Health, Health.Armor });
+		Assert.Equal(29, Get<Weapons>("Player").WeaponBase[0].AmmoIn);
+		Assert.True(Get<ControlPoint>("Checkpoint").WasActivated);
+		Assert.Null(Obj("TurretModel"));
+		Assert.True(Get<BombMain>("Bomb1").Armed);
+		Assert.False(Get<BombMain>("Bomb2").Armed);
+		Assert.Equal(1, Get<MissionLocal>("Missions").CurMission);
+		Assert.True(Get<MissionLocal>("Missions").Missions[0].Ended);
+	}
+
+	// The first-time play is cut off by a scene fault (Loader saves before VideoControl starts: see report).
+	[Fact]
+	public void Job27_IntroPlaysOnceThenStartsTheLevel()
+	{
+		Do("Menu ChangeMenu Singleplayer", "wait 0.1");
+		Assert.NotNull(Obj("Intro"));
+		Assert.Equal(5, QualitySettings.lodBias);
+		Assert.Null(Obj("Soldier"));
+		Assert.Null(Obj("HUD"));
+		Do("wait 3");
+		Assert.Null(Obj("Intro"));
+		Assert.NotNull(Obj("Soldier"));
+		Assert.NotNull(Obj("HUD"));
+		Do("GameController ChangeMenu Restart", "wait 0.1");
+		Assert.Null(Obj("Intro"));
+		Assert.NotNull(Obj("Soldier"));
+	}
+
+	[Fact]
+	public void Job28_SoldierPatrolsSpotsFiresAndDies()
+	{
+		Enter();
+		Soldier_Main s = Get<Soldier_Main>("Soldier");
+		Until(() => s.transform.position.x > 100, 5);
+		Do("Player position 100,0,140");
+		Until(() => Health.Health < 100, 8);
+		Assert.Equal(Soldier_AI.Attack, s.AI_Target);
+		Texture skin = s.Texture.Render1.material.mainTexture;
+		Do("Hitbox ApplyDamage 100", "wait 0.1");
+		Assert.Null(Obj("Soldier"));
+		Assert.Equal(550, Virtual.Save.GarantedSave.Coins.Value);
+		Assert.NotNull(Obj("DroppedAK(Clone)"));
+		Assert.Equal(skin.name, Obj("Ragdoll(Clone)").GetComponentInChildren<RandomTex>().Render1.material.mainTexture.name);
+		Assert.Contains("unlock achievement ACHIEVEMENT_ID_1", Log);
+	}
+
+	[Fact]
+	public void Job29_ZombieChasesBitesGivesUpAndDies()
+	{
+		Enter();
+		AIMain z = Get<AIMain>("Zombie");
+		Do("Player position 45,0,100");
+		Until(() => Health.Health < 100, 5);
+		Assert.Equal(AIState.GoTo, z.AiState);
+		Do("Player position 100,0,100", "wait 1.2");
+		Assert.Equal(AIState.Patrol, z.AiState);
+		Do("Torso ApplyDamage 50", "wait 0.1");
+		Assert.NotNull(Obj("Meat(Clone)"));
+		Assert.False(Obj("Torso").GetComponent<Rigidbody>().isKinematic);
+	}
+
+	[Fact]
+	public void ZombieBodyHitBelowHealthLivesHeadShotKillsAndDropsHead()
+	{
+		Enter();
+		Do("Torso ApplyDamage 20", "wait 0.1");
+		Assert.Null(Obj("Meat(Clone)"));
+		Do("Head ApplyDamage 1", "wait 0.1");
+		Assert.NotNull(Obj("Meat(Clone)"));
+		Assert.NotNull(Obj("ZombieHead(Clone)"));
+		Assert.Null(Obj("HeadMesh"));
+	}
+
+	[Fact]
+	public void Job30_TurretWakesNearFiresAndExplodes()
+	{
+		Enter();
+		TrutterControl tc = Get<TrutterControl>("Turret");
+		Do("Player position 200,0,400", "wait 3.5");
+		Assert.Null(Obj("SoldierBullet(Clone)"));
+		Do("Player position 180,0,100");
+		Until(() => Obj("SoldierBullet(Clone)") != null, 4);
+		Do("TurretModel ApplyDamage 30", "wait 0.1");
+		Assert.False(tc.Death);
+		Do("TurretModel ApplyDamage 30", "wait 0.1");
+		Assert.True(tc.Death);
+		Assert.Null(Obj("TurretModel"));
+		Assert.NotNull(Obj("Explosion(Clone)"));
+	}
+
+	[Fact]
+	public void Job31_ArmedSiteShowsTimerThenExplodesAndIsRemoved()
+	{
+		Enter();
+		BombController site = Get<BombController>("BombSite");
+		Do("Shop TryBuy 6", "Player position 100,0,60", "Bomb1 Armed true", "Bomb2 Armed true", "wait 0.1");
+		Assert.Contains("0:19", Screen);
+		Assert.True(Get<Weapons>("Player").Bomb.enabled);
+		Assert.NotNull(Obj("Armed"));
+		Do("wait 20");
+		Assert.True(site.Explosed);
+		Assert.NotNull(Obj("Explosion(Clone)"));
+		Assert.Equal(new float[] { 100, 0 }, new[] { Health.Health, Health.Armor });
+		Assert.Null(Obj("BombSiteModel"));
+		Assert.Null(Obj("Target"));
+		Assert.NotNull(Obj("Smoke"));
+	}
+
+	[Fact]
+	public void OneBombOfTwoStartsNoTimerAndDisarmShowsUnarmed()
+	{
+		Enter();
+		BombMain b = Get<BombMain>("Bomb1");
+		Do("Bomb1 Armed true", "wait 0.1");
+		Assert.True(b.Bomb[1].activeSelf);
+		Assert.False(Get<BombController>("BombSite").StartExplosion);
+		Assert.Null(Obj("Timer"));
+		Do("Bomb1 Armed false", "wait 0.1");
+		Assert.True(b.Bomb[0].activeSelf);
+		Assert.False(b.Bomb[1].activeSelf);
+	}
+
+	[Fact]
+	public void Job32_ShotBarrelExplodesDamagesAroundAndHides()
+	{
+		Enter();
+		Exploser ex = Get<Exploser>("Barrel");
+		Do("Player position 100,0,108", "wait 1", "Player SetKey Mouse0", "Player SetKeyUp Mouse0", "wait 0.5");
+		Assert.True(ex.Explosed);
+		Assert.NotNull(Obj("Explosion(Clone)"));
+		Assert.Equal(50, Health.Health);
+		Assert.Null(Obj("BarrelModel"));
+		Assert.False(ex.dr[0].enabled);
+	}
+
+	[Fact]
+	public void BarrelNeedsItsHealthExplodesOnceAndSparesFarPlayer()
+	{
+		Enter();
+		Exploser ex = Get<Exploser>("Barrel");
+		Do("Barrel ApplyDamage 5", "wait 0.1");
+		Assert.False(ex.Explosed);
+		Do("Barrel ApplyDamage 5", "Barrel ApplyDamage 5", "wait 0.1");
+		Assert.True(ex.Explosed);
+		Assert.Null(Obj("Explosion(Clone)#1"));
+		Assert.Equal(100, Health.Health);
+	}
+
+	[Fact]
+	public void Job33_WeatherFollowsSavesSunShaftsWaterAndLevelKeys()
+	{
+		Enter();
+		Behaviour shafts = Get<UnityStandardAssets.ImageEffects.SunShafts>("PlayerCamera");
+		Do("key R down", "key R up");
+		Assert.InRange(Virtual.Weather.weatherForecaster, 1, 12);
+		Do("Player position 85,0,100", "wait 0.1");
+		Assert.Equal(Obj("Player").transform.position, Obj("WeatherPosition").transform.position);
+		Assert.False(shafts.enabled);
+		Do("UniStormSystemEditor startTime 0.75", "Player position 100,0,85", "wait 0.1");
+		Assert.True(shafts.enabled);
+		Assert.Equal(0.75f, Virtual.Save.Save.WeatherTime);
+		Do("key 0 down", "key 0 up", "wait 0.1");
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		Do("key 9 down", "key 9 up", "wait 0.1");
+		Assert.Equal("Mission1", SceneManager.GetActiveScene().name);
+	}
+}
