@@ -84,7 +84,7 @@ public static partial class Scenes
 		Body(gr, true);
 		gr.AddComponent<SphereCollider>().radius = 0.1f;
 		GrenadeExploser ge = gr.AddComponent<GrenadeExploser>();
-		ge.Explosion = Prefabs["Explosion"];
+		ge.Explosion = Asset("Explosion");
 		ge.View = gr.GetComponent<PhotonView>();
 		ge.Layers = ~0;
 
@@ -151,15 +151,15 @@ public static partial class Scenes
 		b.BySoldier = bySoldier;
 		b.Playered = !bySoldier;
 		b.DMG = dmg;
-		b.Default = Prefabs["HitDust"];
+		b.Default = Asset("HitDust");
 		BulletHit blood = new BulletHit();
 		blood.Name = "Blood";
 		blood.HitTextures = new Texture2D[0];
-		blood.Spawn = new GameObject[] { Prefabs["Blood"] };
+		blood.Spawn = new GameObject[] { Asset("Blood") };
 		BulletHit metal = new BulletHit();
 		metal.Name = "Metal";
 		metal.HitTextures = new Texture2D[] { Tex("Metal") };
-		metal.Spawn = new GameObject[] { Prefabs["Sparks"] };
+		metal.Spawn = new GameObject[] { Asset("Sparks") };
 		b.HitBase = new BulletHit[] { blood, metal };
 	}
 
@@ -229,7 +229,7 @@ public static partial class Scenes
 
 		MainHealth h = p.AddComponent<MainHealth>();
 		h.View = view;
-		h.DeadPlayer = Prefabs["DeadPlayer"];
+		h.DeadPlayer = Asset("DeadPlayer");
 
 		DisableEffectUnderWater water = p.AddComponent<DisableEffectUnderWater>();
 		water._SunShaftsEffect = camGo.GetComponent<UnityStandardAssets.ImageEffects.SunShafts>();
@@ -307,7 +307,7 @@ public static partial class Scenes
 		g.Clips = new AudioClip[] { Sound("Shot") };
 		g.ReloadClip = Sound("Reload", 2);
 		g.Empty = Sound("Empty", 0.2f);
-		g.Bullet = Prefabs[bullet];
+		g.Bullet = Asset(bullet);
 		g.FirstCamera = cam;
 		g.FirstFirePoint = Go("FirePoint", w.AllFirst.transform, 0, 0, 0.5f).transform;
 		g.FirstMuzzle = Go("Muzzle", w.AllFirst.transform, 0, 0, 0.5f);
@@ -328,8 +328,8 @@ public static partial class Scenes
 		a.Radius = 2;
 		a.AttackClips = new AudioClip[] { Sound("Swing") };
 		a.FirstCam = cam;
-		a.Blood = new GameObject[] { Prefabs["Blood"] };
-		a.Default = Prefabs["HitDust"];
+		a.Blood = new GameObject[] { Asset("Blood") };
+		a.Default = Asset("HitDust");
 	}
 
 	static void Flame(WeaponClass w, Weapons ws, Mobile m, Animator third)
@@ -368,7 +368,7 @@ public static partial class Scenes
 		sm.animator = Animator(s);
 		sm.StopDistance = 2.5f;
 		sm.Mask = ~(1 << SoldierLayer);
-		sm.Ragdoll = Prefabs["Ragdoll"];
+		sm.Ragdoll = Asset("Ragdoll");
 		sm.NeedMission = mission;
 		sm.MissionType = MissionType.Kill;
 		sm.MyMissionId = 0;
@@ -390,9 +390,9 @@ public static partial class Scenes
 		sm.WaypointManager = wp;
 		Soldier_Weapon w = new Soldier_Weapon();
 		w.Name = "AK";
-		w.Prefab = Prefabs["DroppedAK"];
+		w.Prefab = Asset("DroppedAK");
 		w.MainObject = Go("Gun", t, 0.3f, 1.2f, 0.5f);
-		w.Bullet = Prefabs["SoldierBullet"];
+		w.Bullet = Asset("SoldierBullet");
 		w.BulletSpawnPos = Go("Muzzle", t, 0, 1.5f, 0.8f).transform;
 		w.MinFireDistance = 1;
 		w.MaxFireDistance = 40;

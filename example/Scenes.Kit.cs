@@ -27,7 +27,7 @@ public static partial class Scenes
 		Body(p, gravity);
 		p.AddComponent<SphereCollider>().radius = 0.1f;
 		TPSA_PhysicsFireObject f = p.AddComponent<TPSA_PhysicsFireObject>();
-		f.ImpactPrefab = Prefabs["Explosion"];
+		f.ImpactPrefab = Asset("Explosion");
 		f.ImpactAudio = Sound("Boom", 1);
 		f.DamageRange = 4;
 		f.CheckLayer = ~0;
@@ -66,12 +66,12 @@ public static partial class Scenes
 		}
 		else if (fire == TPSA_FireType.Type.Raycast)
 		{
-			w.Capsule = Prefabs["Shell"];
-			w.MuzzleFlash = Prefabs["MuzzleFlash"];
+			w.Capsule = Asset("Shell");
+			w.MuzzleFlash = Asset("MuzzleFlash");
 		}
 		else
 		{
-			w.PhysicsFireObject = Prefabs[fire == TPSA_FireType.Type.Physics ? "Rocket" : "KitGrenade"];
+			w.PhysicsFireObject = Asset(fire == TPSA_FireType.Type.Physics ? "Rocket" : "KitGrenade");
 			w.PhysicsFireObjectPosition = w.MuzzleFlashPosition;
 		}
 		return w;
@@ -98,9 +98,9 @@ public static partial class Scenes
 		Add<ReloadLvl>("Debug");
 
 		TPSA_HitParticle hp = Add<TPSA_HitParticle>("HitParticles");
-		hp.BodyParticle = Prefabs["BodyHit"];
-		hp.MetalParticle = hp.BoxParticle = Prefabs["MetalHit"];
-		hp.ConcreteParticle = hp.WoodParticle = hp.WaterParticle = Prefabs["DustHit"];
+		hp.BodyParticle = Asset("BodyHit");
+		hp.MetalParticle = hp.BoxParticle = Asset("MetalHit");
+		hp.ConcreteParticle = hp.WoodParticle = hp.WaterParticle = Asset("DustHit");
 		TPSA_Sounds snd = Add<TPSA_Sounds>("Sounds");
 		snd.FxAudios = new AudioClip[] { Sound("Ricochet") };
 		snd.BodyAudios = new AudioClip[] { Sound("BodyHit") };
@@ -156,7 +156,7 @@ public static partial class Scenes
 		inv.LockedTexture = Tex("Locked");
 		inv.SlotTexture = Tex("Slot");
 		inv.SlotTMoveTexture = Tex("SlotMove");
-		inv.SlotPrefab = Prefabs["Slot"];
+		inv.SlotPrefab = Asset("Slot");
 		inv.LeftUpPanel = UI("InventoryItems", canvas);
 		inv.LeftDownPanel = UI("InventoryWeapons", canvas);
 		inv.RightUpPanel = UI("InventoryInfo", canvas);

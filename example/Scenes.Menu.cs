@@ -46,7 +46,7 @@ public static partial class Scenes
 		s.WeaponInBase = WeaponData();
 		s.ChildHere = UI<RectTransform>("ShopList", s.transform);
 		s.Coins = Label("Coins", s.transform);
-		GameObject row = Prefabs["ShopRow"];
+		GameObject row = Asset("ShopRow");
 		s.ReadyBuyKey = row.GetComponent<ShopBuy>();
 		s.ReadyBuyKey.Shop = s;
 		ItemShopReady ready = new ItemShopReady();
@@ -182,8 +182,8 @@ public static partial class Scenes
 		map.LoadName = MapScene;
 		nm.Maps = new Map[] { map };
 		nm.GameModes = new string[] { "FFA" };
-		GameObject button = Prefabs["ServerButton"];
-		Set(nm, "playerObject", Prefabs["Player"]);
+		GameObject button = Asset("ServerButton");
+		Set(nm, "playerObject", Asset("Player"));
 		Set(nm, "buttonPrefab", button);
 		Set(nm, "Handle", button.GetComponent<ServerButtonHandler>());
 		Set(nm, "buttonListHolder", UI("ServerListHolder", list).transform);

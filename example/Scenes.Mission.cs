@@ -69,7 +69,7 @@ public static partial class Scenes
 		// Explosive barrel ahead
 		GameObject barrel = At("Barrel", 0, 12);
 		Exploser ex = barrel.AddComponent<Exploser>();
-		ex.Explosion = Prefabs["Explosion"];
+		ex.Explosion = Asset("Explosion");
 		ex.All = Go("BarrelModel", barrel.transform);
 		ex.ExplosionPoint = barrel.transform;
 		ex.Health = 10;
@@ -94,9 +94,9 @@ public static partial class Scenes
 		tc.YRotator = Go("YRotator", tc.XRotator).transform;
 		tc.FirePoint = Go("FirePoint", tc.YRotator, 0, 0, 1.5f).transform;
 		tc.LineFromHere = tc.FirePoint;
-		tc.MyBullet = Prefabs["SoldierBullet"];
+		tc.MyBullet = Asset("SoldierBullet");
 		tc.BulletForce = 60;
-		tc.Explosion = Prefabs["Explosion"];
+		tc.Explosion = Asset("Explosion");
 		tc.PlayHere = turret.AddComponent<AudioSource>();
 		tc.FireClip = Sound("TurretShot");
 		Box(tc.All, new Vector3(0, 1, 0), new Vector3(1.5f, 2, 1.5f));
@@ -110,7 +110,7 @@ public static partial class Scenes
 		bomb.DestroyObject = Go("Target", site.transform);
 		bomb.ExplosedSmoke = Off(Go("Smoke", site.transform));
 		bomb.ExplosionPoint = site.transform;
-		bomb.Explosion = Prefabs["Explosion"];
+		bomb.Explosion = Asset("Explosion");
 		bomb.Timer = 20;
 		bomb.Radius = 15;
 		bomb.DMG = 100;
@@ -135,7 +135,7 @@ public static partial class Scenes
 		heli.Helicopter = At("Helicopter", 50, 50);
 		heli.HelicopterAnim = heli.Helicopter.AddComponent<Animator>();
 		Add<RotorRotate>("Rotor", heli.Helicopter.transform, 0, 3, 0).Rotation = new Vector3(0, 720, 0);
-		heli.Soldier = Prefabs["Soldier"];
+		heli.Soldier = Asset("Soldier");
 		heli.Soldiers = new Transform[] { At("HeliDrop", 50, 60).transform };
 
 		MissionLocal ml = Add<MissionLocal>("Missions");
@@ -179,9 +179,9 @@ public static partial class Scenes
 		Body(torso, true, true);
 		ai.HeadDisable = Go("HeadMesh", headGo.transform);
 		ai.HeadSpawnPoint = ai.BloodHeadPos = headGo.transform;
-		ai.Head = Prefabs["ZombieHead"];
-		ai.SpawnBloodHead = Prefabs["HeadBlood"];
-		ai.Meat = Prefabs["Meat"];
+		ai.Head = Asset("ZombieHead");
+		ai.SpawnBloodHead = Asset("HeadBlood");
+		ai.Meat = Asset("Meat");
 		ai.AttackClips = new AudioClip[] { Sound("Bite") };
 		ai.FireObject = Off(Go("Burning", t));
 		RandomTex rt = Add<RandomTex>("Skin", t);

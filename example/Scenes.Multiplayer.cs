@@ -44,7 +44,7 @@ public static partial class Scenes
 		ffa.ShowTime = Label("RoundTime", ffa.transform);
 		ffa.Winner = Label("Winner", ffa.transform);
 		ffa.WinnerText = Tr(ffa.gameObject, "Winner:", "Победитель:");
-		GameObject row = Prefabs["FFARow"];
+		GameObject row = Asset("FFARow");
 		ffa.AllReady = row;
 		ffa.Username = Part<Text>(row, "RowUser");
 		ffa.Kills = Part<Text>(row, "RowKills");

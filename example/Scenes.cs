@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,11 +5,9 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	public const string MapScene = "MPDesert";
-	public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
 
 	public static void Register()
 	{
-		Prefabs.Clear();
 		MakePrefabs();
 		Host.RegisterScene("Menu", Menu);
 		Host.RegisterScene("Mission1", Mission);
@@ -117,9 +114,13 @@ public static partial class Scenes
 	// A prefab: an asset registered by its name (Resources.Load, PhotonNetwork.Instantiate).
 	public static GameObject Prefab(string name)
 	{
-		GameObject p = Host.MakePrefab(name);
-		Prefabs[name] = p;
-		return p;
+		return Host.MakePrefab(name);
+	}
+
+	// A prefab made before, as the code loads it.
+	public static GameObject Asset(string name)
+	{
+		return (GameObject)Resources.Load(name);
 	}
 
 	// An effect that removes itself (DestroyTime).

@@ -41,6 +41,12 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	// From the menu into Mission1 (a first visit plays the 3 s intro), then the given seconds of play.
+	protected void Mission(float seconds)
+	{
+		Do("Menu ChangeMenu Singleplayer", "wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
 	protected string Log
 	{
 		get { return output.ToString(); }

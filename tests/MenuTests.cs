@@ -196,7 +196,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void InGameShopFillsHeldWeaponsAndPlayer()
 	{
-		Do("Menu ChangeMenu Singleplayer", "wait 0.5");
+		Mission(0.5f);
 		MainHealth health = Get<MainHealth>("Player");
 		WeaponClass ak = Get<Weapons>("Player").WeaponBase.First(w => w.Name == "AK");
 		int ammo = ak.AmmoHas;

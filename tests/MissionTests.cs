@@ -13,12 +13,6 @@ public class MissionTests : GameTest
 		get { return Get<MainHealth>("Player"); }
 	}
 
-	// Into the mission, past the 3 s intro of a first visit.
-	void Enter()
-	{
-		Do("Menu ChangeMenu Singleplayer", "wait 3.1");
-	}
-
 	// Runs the game a quarter second at a time until the condition holds (at most the given seconds).
 	void Until(Func<bool> done, float seconds)
 	{
@@ -32,7 +26,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job25_KillAndDestroyMissionsEndThenHelicopterWaves()
 	{
-		Enter();
+		Mission(3.1f);
 		MissionLocal ml = Get<MissionLocal>("Missions");
 		Assert.Null(Obj("Helicopter"));
 		Do("Hitbox ApplyDamage 100", "wait 0.1");
@@ -49,7 +43,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job26_CheckpointSavesOnceAndReloadRestores()
 	{
-		Enter();
+		Mission(3.1f);
 		Do("Player position 100,0,108", "wait 1", "Player SetKey Mouse0", "Player SetKeyUp Mouse0", "wait 0.5",
 			"Shop TryBuy 6", "Hitbox ApplyDamage 100", "Bomb1 Armed true", "TurretModel ApplyDamage 60",
 			"Player position 100,0,85", "wait 0.2");
@@ -70,7 +64,7 @@ public class MissionTests : GameTest
 		Assert.Equal(text, File.ReadAllText(file));
 
 		Program.Start();
-		Enter();
+		Mission(3.1f);
 		Assert.Equal(85, Obj("Player").transform.position.z, 2);
 		Assert.Equal(new float[] { 50, 100 }, new[] { Health.Health, Health.Armor });
 		Assert.Equal(29, Get<Weapons>("Player").WeaponBase[0].AmmoIn);
@@ -82,11 +76,10 @@ public class MissionTests : GameTest
 		Assert.True(Get<MissionLocal>("Missions").Missions[0].Ended);
 	}
 
-	// The first-time play is cut off by a scene fault (Loader saves before VideoControl starts: see report).
 	[Fact]
 	public void Job27_IntroPlaysOnceThenStartsTheLevel()
 	{
-		Do("Menu ChangeMenu Singleplayer", "wait 0.1");
+		Mission(0.1f);
 		Assert.NotNull(Obj("Intro"));
 		Assert.Equal(5, QualitySettings.lodBias);
 		Assert.Null(Obj("Soldier"));
@@ -103,7 +96,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job28_SoldierPatrolsSpotsFiresAndDies()
 	{
-		Enter();
+		Mission(3.1f);
 		Soldier_Main s = Get<Soldier_Main>("Soldier");
 		Until(() => s.transform.position.x > 100, 5);
 		Do("Player position 100,0,140");
@@ -121,7 +114,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job29_ZombieChasesBitesGivesUpAndDies()
 	{
-		Enter();
+		Mission(3.1f);
 		AIMain z = Get<AIMain>("Zombie");
 		Do("Player position 45,0,100");
 		Until(() => Health.Health < 100, 5);
@@ -136,7 +129,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void ZombieBodyHitBelowHealthLivesHeadShotKillsAndDropsHead()
 	{
-		Enter();
+		Mission(3.1f);
 		Do("Torso ApplyDamage 20", "wait 0.1");
 		Assert.Null(Obj("Meat(Clone)"));
 		Do("Head ApplyDamage 1", "wait 0.1");
@@ -148,7 +141,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job30_TurretWakesNearFiresAndExplodes()
 	{
-		Enter();
+		Mission(3.1f);
 		TrutterControl tc = Get<TrutterControl>("Turret");
 		Do("Player position 200,0,400", "wait 3.5");
 		Assert.Null(Obj("SoldierBullet(Clone)"));
@@ -165,7 +158,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job31_ArmedSiteShowsTimerThenExplodesAndIsRemoved()
 	{
-		Enter();
+		Mission(3.1f);
 		BombController site = Get<BombController>("BombSite");
 		Do("Shop TryBuy 6", "Player position 100,0,60", "Bomb1 Armed true", "Bomb2 Armed true", "wait 0.1");
 		Assert.Contains("0:19", Screen);
@@ -183,7 +176,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void OneBombOfTwoStartsNoTimerAndDisarmShowsUnarmed()
 	{
-		Enter();
+		Mission(3.1f);
 		BombMain b = Get<BombMain>("Bomb1");
 		Do("Bomb1 Armed true", "wait 0.1");
 		Assert.True(b.Bomb[1].activeSelf);
@@ -197,7 +190,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job32_ShotBarrelExplodesDamagesAroundAndHides()
 	{
-		Enter();
+		Mission(3.1f);
 		Exploser ex = Get<Exploser>("Barrel");
 		Do("Player position 100,0,108", "wait 1", "Player SetKey Mouse0", "Player SetKeyUp Mouse0", "wait 0.5");
 		Assert.True(ex.Explosed);
@@ -210,7 +203,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void BarrelNeedsItsHealthExplodesOnceAndSparesFarPlayer()
 	{
-		Enter();
+		Mission(3.1f);
 		Exploser ex = Get<Exploser>("Barrel");
 		Do("Barrel ApplyDamage 5", "wait 0.1");
 		Assert.False(ex.Explosed);
@@ -223,7 +216,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void Job33_WeatherFollowsSavesSunShaftsWaterAndLevelKeys()
 	{
-		Enter();
+		Mission(3.1f);
 		Behaviour shafts = Get<UnityStandardAssets.ImageEffects.SunShafts>("PlayerCamera");
 		Do("key R down", "key R up");
 		Assert.InRange(Virtual.Weather.weatherForecaster, 1, 12);

@@ -1,6 +1,5 @@
 using System;
-using System.IO;
-using ProtoBuf;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -41,13 +40,10 @@ public class MultiplayerTests : GameTest
 		return null;
 	}
 
+	// The room name the game makes of a ServerInfo (NetworkManager.GetServerName).
 	static string Code(ServerInfo info)
 	{
-		using (MemoryStream m = new MemoryStream())
-		{
-			Serializer.Serialize(m, info);
-			return Convert.ToBase64String(m.ToArray());
-		}
+		return (string)typeof(NetworkManager).GetMethod("GetServerName", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Get<NetworkManager>("NetworkManager"), new object[] { info });
 	}
 
 	static string Room
@@ -59,7 +55,8 @@ public class MultiplayerTests : GameTest
 	public void Job07_HostStartsServerAndSpawnsNamedPlayer()
 	{
 		HostRoom("Bob", "Host7", "NetworkManager MaxPlayers 6", "NetworkManager ServerPort 25001", "NetworkManager ChangeMap 0", "NetworkManager ChangeGameMode 0");
-		Assert.Equal(Code(new ServerInfo("Host7", "", 0, 0, false)), PhotonNetwork.room.name);
+		ServerInfo info = new ServerInfo(PhotonNetwork.room.name);
+		Assert.Equal(("Host7", 0, 0, false), (info.Name, info.Map, info.GameMode, info.password));
 		Assert.Equal(6, PhotonNetwork.room.maxPlayers);
 		Assert.Equal(Scenes.MapScene, SceneManager.GetActiveScene().name);
 		Vector3 at = Obj("Player(Clone)").transform.position;

@@ -9,15 +9,9 @@ public class PlayingTests : GameTest
 		get { return Get<Weapons>("Player"); }
 	}
 
-	// Into the mission: the first visit plays the 3 s intro.
-	void Play()
-	{
-		Do("Menu ChangeMenu Singleplayer", "wait 8");
-	}
-
 	ItemInfer Drop(float x, string name)
 	{
-		ItemInfer item = ((GameObject)Object.Instantiate(Scenes.Prefabs["DroppedAK"], new Vector3(x, 0, 100), Quaternion.identity)).GetComponent<ItemInfer>();
+		ItemInfer item = ((GameObject)Object.Instantiate(Scenes.Asset("DroppedAK"), new Vector3(x, 0, 100), Quaternion.identity)).GetComponent<ItemInfer>();
 		item.Name = name;
 		return item;
 	}
@@ -30,7 +24,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job15_WalkRunStrafeCrouch()
 	{
-		Play();
+		Mission(8);
 		Transform p = Obj("Player").transform;
 		Controller c = Get<Controller>("Player");
 		Do("axis Vertical 1", "wait 1", "axis Vertical 0");
@@ -58,7 +52,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job15_TouchLookOnRightHalfOnlyInGame()
 	{
-		Play();
+		Mission(8);
 		Transform p = Obj("Player").transform;
 		Do("Player Runtime Android");
 		Host.SetTouches(new Touch { position = new Vector2(1000, 300), deltaPosition = new Vector2(50, 0) });
@@ -76,7 +70,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job16_WeaponSwitchStepsThroughLoadout()
 	{
-		Play();
+		Mission(8);
 		Weapons w = W;
 		Do("Player SetKeyDown Alpha1", "wait 0.2");
 		Assert.True(w.UpDown.IsPlaying("Down"));
@@ -100,7 +94,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job16_PressDuringSwapIgnoredAndWraps()
 	{
-		Play();
+		Mission(8);
 		Weapons w = W;
 		Do("Player SetKeyDown Alpha0", "Player SetKeyDown Alpha0", "wait 1");
 		Assert.Equal("Grenade", w.curWeapon);
@@ -111,7 +105,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job17_GunQueueFireEmptyClickReloadAndHit()
 	{
-		Play();
+		Mission(8);
 		Weapons w = W;
 		WeaponClass ak = w.GetWeapon("AK");
 		Gun gun = ak.AllFirst.GetComponent<Gun>();
@@ -136,7 +130,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job17_ReloadWithShortReserveTakesAll()
 	{
-		Play();
+		Mission(8);
 		WeaponClass ak = W.GetWeapon("AK");
 		ak.AmmoIn = 5;
 		ak.AmmoHas = 20;
@@ -148,7 +142,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job18_AxeSwingDamagesTurret()
 	{
-		Play();
+		Mission(8);
 		TrutterControl turret = Get<TrutterControl>("Turret");
 		Do("Player SetKeyDown Alpha1", "wait 1", "Player position 198.5,0,100", "Player rotation 0,90,0");
 		Do("Player SetKey Mouse0", "wait 0.5", "Player SetKeyUp Mouse0", "wait 0.5");
@@ -160,7 +154,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job19_FlamethrowerBurnsSoldierAndUsesFuel()
 	{
-		Play();
+		Mission(8);
 		Soldier_Main s = Get<Soldier_Main>("Soldier");
 		WeaponClass f = W.GetWeapon("Flamethrower");
 		Do("Player position 109,0,166", "Player SetKeyDown Alpha1", "wait 1", "Player SetKeyDown Alpha1", "wait 1", "Player SetKey Mouse0");
@@ -181,7 +175,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job20_GrenadeExplodesOnContactDamagesInRadius()
 	{
-		Play();
+		Mission(8);
 		Do("Player SetKeyDown Alpha0", "wait 1", "Player SetKeyDown Mouse0", "wait 0.3");
 		Assert.Equal(2, W.GetWeapon("Grenade").AmmoHas);
 		Assert.NotNull(Obj("ThrownGrenade(Clone)"));
@@ -195,7 +189,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job21_AmmoPickupTakesWhatFits()
 	{
-		Play();
+		Mission(8);
 		WeaponClass ak = W.GetWeapon("AK");
 		ak.AmmoHas = 105;
 		ItemInfer item = Drop(101, "AK");
@@ -208,7 +202,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job21_PickupEmptiesSmallItemSkipsFarAndUnheld()
 	{
-		Play();
+		Mission(8);
 		WeaponClass ak = W.GetWeapon("AK");
 		ak.AmmoHas = 60;
 		ItemInfer near = Drop(101, "AK");
@@ -225,7 +219,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job22_ArmorFirstThenHealthThenDeath()
 	{
-		Play();
+		Mission(8);
 		MainHealth h = Get<MainHealth>("Player");
 		Do("Player Armor 30", "Player SetKeyDown Alpha0", "wait 1");
 		Throw();
@@ -240,7 +234,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job23_HudTimerShowsMinutesSeconds()
 	{
-		Play();
+		Mission(8);
 		Weapons w = W;
 		Do("Player ReadyTimer 125.5");
 		Assert.Contains("2:5", Screen);
@@ -255,7 +249,7 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job24_InGameMenuPagesRestartAndMainMenu()
 	{
-		Play();
+		Mission(8);
 		GameController gc = Get<GameController>("GameController");
 		Do("GameController ChangeMenu GameMode");
 		Assert.Equal(GameMenu.GameMode, gc.curMenu);
