@@ -335,7 +335,8 @@ public class Shop : MonoBehaviour
                         ItemReady.AmmoAll.SetActive(Class.NeedAmmoShow);
                         if (!InGame)
                         {
-                            ItemReady.AmmoHas.text = "" + GetSaveWeaponInfo(Class.Name).HasAmmo;
+                            WeaponInfo Info = GetSaveWeaponInfo(Class.Name);
+                            ItemReady.AmmoHas.text = Info != null ? "" + Info.HasAmmo : "0";
                         }
                         else
                         {
@@ -355,7 +356,8 @@ public class Shop : MonoBehaviour
                         ItemReady.AmmoAll.SetActive(Class.NeedAmmoShow);
                         if (!InGame)
                         {
-                            ItemReady.AmmoHas.text = "" + GetSaveWeaponInfo(Class.Name).HasAmmo;
+                            WeaponInfo Info = GetSaveWeaponInfo(Class.Name);
+                            ItemReady.AmmoHas.text = Info != null ? "" + Info.HasAmmo : "0";
                         }
                         else
                         {

@@ -30,13 +30,16 @@ public class TPSA_InventoryItem : MonoBehaviour
     public int x, y;
 
     /// <summary>
-    /// The first click picks the slot's item up, the next click on a slot drops it there.
+    /// The first click picks the slot's item up, the next click on a slot of the same panel drops it there.
     /// </summary>
     public void OnClick()
     {
         if (Inventory.IsMovingItem)
         {
-            Inventory.MoveItem(this);
+            if (Inventory.Weapons.Contains(this) == Inventory.Weapons.Contains(Inventory.movingItem))
+            {
+                Inventory.MoveItem(this);
+            }
         }
         else if (Empty == false && Locked == false)
         {

@@ -28,7 +28,7 @@ public class KitTests : GameTest
 	[Fact]
 	public void Job34_InventoryOpensMovesAndDescribes()
 	{
-		Kit(10, 15);
+		Kit(5, 10, 15);
 		Assert.Equal(18, inv.Items.Count);
 		Assert.False(inv.LeftUpPanel.activeSelf);
 		Do("key I down", "key I up");
@@ -46,6 +46,9 @@ public class KitTests : GameTest
 		Assert.False(inv.Items[5].Empty);
 		Assert.True(inv.Items[1].Empty);
 		Assert.Equal("2", inv.Items[5].ItemQtd.text);
+		Do("Slot(Clone)#18 OnClick", "Slot(Clone)#6 OnClick");
+		Assert.True(inv.IsMovingItem);
+		Assert.True(inv.Items[6].Empty);
 		Do("key I down", "key I up");
 		Assert.True(Get<TPSA_PlayerController>("KitPlayer").CanControll);
 		Assert.False(inv.LeftUpPanel.activeSelf);

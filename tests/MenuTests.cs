@@ -105,6 +105,8 @@ public class MenuTests : GameTest
 		Assert.Equal(0, Virtual.Save.Save.curMission);
 		Assert.Contains("Helmet1", G.ClothBuyed);
 		Assert.Contains("Helmet1", File.ReadAllText(Path.Combine(Data, "Garanted.ks")));
+		Do("Menu ChangeMenu Shop", "Shop SetCategory 1", "Shop SetCategory 3");
+		Assert.Contains("AK ammo", Screen);
 		Do("Menu ChangeMenu Customize", "Menu ChangeMenu Singleplayer", "wait 1");
 		Assert.Equal(3f, (float)typeof(Mobile).GetField("Sensetivity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<Mobile>("Player")));
 	}
