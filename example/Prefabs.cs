@@ -151,6 +151,8 @@ public static partial class Scenes
 		b.BySoldier = bySoldier;
 		b.Playered = !bySoldier;
 		b.DMG = dmg;
+		// Removes a missed bullet after the longest flight (300 m at 60 m/s)
+		p.AddComponent<DestroyTime>().destroyTime = 6;
 		b.Default = Asset("HitDust");
 		BulletHit blood = new BulletHit();
 		blood.Name = "Blood";
@@ -383,7 +385,7 @@ public static partial class Scenes
 		sm.FireObject = Off(Go("Burning", t));
 		sm.HitPosition = Go("Eyes", t, 0, 1.6f, 0).transform;
 		Soldier_Waypoints wp = Add<Soldier_Waypoints>("Waypoints", t);
-		wp.Waypoints = new Transform[] { Go("WP0", wp.transform).transform, Go("WP1", wp.transform, 10, 0, 0).transform };
+		wp.Waypoints = new Transform[] { Go("WP0", wp.transform).transform, Go("WP1", wp.transform, 10, 0, 0).transform, Go("WP2", wp.transform, 10, 0, 10).transform, Go("WP3", wp.transform, 0, 0, 10).transform };
 		GameObject cast = Go("Cast", wp.transform, 5, 2, -5);
 		cast.transform.rotation = Quaternion.Euler(90, 0, 0);
 		wp.RandomCasts = new Transform[] { cast.transform };

@@ -8,6 +8,8 @@
 //   key <KeyCode or name> down|up  holds or releases a key (Input.GetKey* : R weather, I inventory, E/Q, 0-9 ReloadLvl)
 //   mouse <button> down|up         holds or releases a mouse button (kit: 0 fire, 1 aim)
 //   axis <name> <value>            sets an input axis (Vertical, Horizontal, Mouse X, Mouse Y)
+//   touch <x>,<y> <dx>,<dy>        holds a finger at that screen position, moving by that delta (Mobile's touch
+//                                  look on the right half, with Player Runtime Android); "touch" alone lifts it
 // A frame runs after every event line. Data folder: first argument or GAME_DATA.
 //
 // Events by object name:
@@ -109,6 +111,16 @@ public static class Program
 				else
 				{
 					Host.SetKey(w[1], Down(w));
+				}
+				break;
+			case "touch":
+				if (w.Length > 2)
+				{
+					Host.SetTouches(new Touch { position = (Vector2)Convert(w[1], typeof(Vector2)), deltaPosition = (Vector2)Convert(w[2], typeof(Vector2)), phase = TouchPhase.Moved });
+				}
+				else
+				{
+					Host.SetTouches();
 				}
 				break;
 			case "mouse":

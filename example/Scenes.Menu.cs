@@ -63,11 +63,12 @@ public static partial class Scenes
 		return s;
 	}
 
-	// The kept save: starting progress (full health, every weapon's ammo) and starting purchases.
+	// The kept save: starting progress in Mission1 (full health, every weapon's ammo) and starting purchases.
 	static SaveLoader Saver()
 	{
 		SaveLoader sl = Add<SaveLoader>("SaveLoader");
 		sl.Save = new SaveInfo();
+		sl.Save.SceneName = "Mission1";
 		sl.Save.Health = 100;
 		WeaponClass[] all = WeaponData();
 		sl.Save.Weapons = new WeaponInfo[all.Length];

@@ -90,9 +90,12 @@ public static partial class Scenes
 		tc.Health = 60;
 		tc.All = Go("TurretModel", turret.transform);
 		Transform tt = tc.All.transform;
-		tc.XRotator = Go("XRotator", tt, 0, 1.5f, 0).transform;
-		tc.YRotator = Go("YRotator", tc.XRotator).transform;
-		tc.FirePoint = Go("FirePoint", tc.YRotator, 0, 0, 1.5f).transform;
+		// YRotator sits a little behind the pivot, so looking at a point below the pivot pitches it; the barrel
+		// (FirePoint) runs along its up axis, towards the player.
+		tc.XRotator = Go("XRotator", tt, 0, 1, 0).transform;
+		tc.YRotator = Go("YRotator", tc.XRotator, 0, 0, -0.1f).transform;
+		tc.FirePoint = Go("FirePoint", tc.YRotator, 0, 1.2f, 0).transform;
+		tc.FirePoint.localRotation = Quaternion.Euler(-90, 0, 0);
 		tc.LineFromHere = tc.FirePoint;
 		tc.MyBullet = Asset("SoldierBullet");
 		tc.BulletForce = 60;
@@ -101,6 +104,11 @@ public static partial class Scenes
 		tc.FireClip = Sound("TurretShot");
 		Box(tc.All, new Vector3(0, 1, 0), new Vector3(1.5f, 2, 1.5f));
 		tc.All.AddComponent<DamageRegion>().Trutter = tc;
+
+		// A metal crate to the east: bullets that hit it give sparks (Bullet picks the effect by texture)
+		GameObject crate = At("MetalCrate", 8, 0);
+		Box(crate, new Vector3(0, 1, 0), new Vector3(2, 2, 2));
+		crate.AddComponent<MeshRenderer>().material.mainTexture = Tex("Metal");
 
 		// Bomb site behind the player: arm both bombs (Bomb1 Armed true)
 		GameObject site = At("BombSite", 0, -50);

@@ -109,6 +109,8 @@ public class MenuTests : GameTest
 		Assert.Contains("AK ammo", Screen);
 		Do("Menu ChangeMenu Customize", "Menu ChangeMenu Singleplayer", "wait 1");
 		Assert.Equal(3f, (float)typeof(Mobile).GetField("Sensetivity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<Mobile>("Player")));
+		Program.Start();
+		Assert.Equal(3f, Get<MenuController>("Menu").Sensetivity.value);
 	}
 
 	[Fact]
@@ -139,6 +141,9 @@ public class MenuTests : GameTest
 		string file = File.ReadAllText(Path.Combine(Data, "Garanted.ks"));
 		Assert.Contains("Knife", file);
 		Assert.Contains("1080", file);
+		Mission(3.1f);
+		Assert.Equal("30/120", Get<Weapons>("Player").AmmoInfo.text);
+		Assert.Equal(100, Get<MainHealth>("Player").Armor);
 	}
 
 	[Fact]

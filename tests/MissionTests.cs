@@ -146,7 +146,7 @@ public class MissionTests : GameTest
 		Do("Player position 200,0,400", "wait 3.5");
 		Assert.Null(Obj("SoldierBullet(Clone)"));
 		Do("Player position 180,0,100");
-		Until(() => Obj("SoldierBullet(Clone)") != null, 4);
+		Until(() => Health.Health < 100, 5);
 		Do("TurretModel ApplyDamage 30", "wait 0.1");
 		Assert.False(tc.Death);
 		Do("TurretModel ApplyDamage 30", "wait 0.1");

@@ -55,16 +55,14 @@ public class PlayingTests : GameTest
 		Mission(8);
 		Transform p = Obj("Player").transform;
 		Do("Player Runtime Android");
-		Host.SetTouches(new Touch { position = new Vector2(1000, 300), deltaPosition = new Vector2(50, 0) });
-		Do("wait 0.2");
+		Do("touch 1000,300 50,0", "wait 0.2");
 		float yaw = p.eulerAngles.y;
 		Assert.InRange(yaw, 40, 50);
 		Do("GameController ChangeMenu GameMode", "wait 0.2");
 		Assert.Equal(yaw, p.eulerAngles.y);
-		Host.SetTouches(new Touch { position = new Vector2(300, 300), deltaPosition = new Vector2(50, 0) });
-		Do("GameController ChangeMenu Game", "wait 0.2");
+		Do("touch 300,300 50,0", "GameController ChangeMenu Game", "wait 0.2");
 		Assert.Equal(yaw, p.eulerAngles.y);
-		Host.SetTouches();
+		Do("touch");
 	}
 
 	[Fact]
@@ -124,6 +122,8 @@ public class PlayingTests : GameTest
 		Assert.Equal(30, ak.AmmoIn);
 		Assert.Equal(60, ak.AmmoHas);
 		Assert.Equal("30/60", w.AmmoInfo.text);
+		Do("Player rotation 0,90,0", "Player SetKey Mouse0", "wait 0.3", "Player SetKeyUp Mouse0");
+		Assert.NotNull(Obj("Sparks(Clone)"));
 	}
 
 	// Too little for a full magazine: all of it goes in, the reserve is emptied.

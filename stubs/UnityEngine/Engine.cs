@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Time, Input, Screen, Application, scenes, Resources, PlayerPrefs, Debug and no-op drawing.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -90,17 +91,45 @@ namespace UnityEngine
 		}
 	}
 
+	// Kept in the data folder between starts, as Unity keeps them: read at first use, written when set.
 	public static class PlayerPrefs
 	{
-		internal static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+		internal static Dictionary<string, object> prefs;
 
-		static T Get<T>(string key, T defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
+		static string FilePath { get { return Path.Combine(Host.PersistentDataPath, "PlayerPrefs.txt"); } }
+
+		static Dictionary<string, object> Prefs
+		{
+			get
+			{
+				if (prefs != null) return prefs;
+				prefs = new Dictionary<string, object>();
+				if (File.Exists(FilePath))
+					foreach (string line in File.ReadAllLines(FilePath))
+					{
+						string[] p = line.Split('\t');
+						prefs[p[0]] = p[1] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
+					}
+				return prefs;
+			}
+		}
+
+		static T Get<T>(string key, T defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
+		public static void SetInt(string key, int value) { Set(key, value); }
+		public static void SetFloat(string key, float value) { Set(key, value); }
+
+		static void Set(string key, object value)
+		{
+			Prefs[key] = value;
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, object> p in prefs)
+				lines.Add(p.Key + "\t" + (p.Value is int ? "int" : "float") + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture));
+			File.WriteAllLines(FilePath, lines);
+		}
 	}
 
 	public static class Debug

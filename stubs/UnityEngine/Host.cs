@@ -49,7 +49,7 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines) co.done = true;
 			coroutines.Clear();
 			Physics.contacts.Clear();
-			PlayerPrefs.prefs.Clear();
+			PlayerPrefs.prefs = null;
 			Input.Clear();
 			time = levelTime = 0;
 			timeScale = 1;
