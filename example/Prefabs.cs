@@ -106,6 +106,7 @@ public static partial class Scenes
 		rs.View = dead.AddComponent<PhotonView>();
 		rs.Player = player;
 		rs.Timer = Label("RespawnTimer", dead.transform);
+		Hide(MainCamera("DeadCamera", dead.transform, 2), rs.View, true, false);
 		Player(player);
 
 		MakeSoldier(Prefab("Soldier"), false);
@@ -191,7 +192,9 @@ public static partial class Scenes
 		cc.radius = 0.5f;
 		cc.center = new Vector3(0, 1, 0);
 
+		// Online, another player's copy brings no second camera or HUD.
 		GameObject camGo = MainCamera("PlayerCamera", t, 1.6f);
+		Hide(camGo, view, true, false);
 		Transform cam = camGo.transform;
 		Animator bob = Animator(camGo);
 		camGo.AddComponent<UnityStandardAssets.ImageEffects.SunShafts>();
@@ -238,8 +241,8 @@ public static partial class Scenes
 
 		Clothes(p, bodyGo.transform, view, false);
 
-		// What other clients see of this player (job 14: needs a second client)
-		p.AddComponent<SyncPos>();
+		// What other clients see of this player (job 14)
+		p.AddComponent<SyncPos>().Type = SyncType.Both;
 		EnemyShower es = bodyGo.AddComponent<EnemyShower>();
 		es.View = view;
 		es.render = bodyGo.AddComponent<MeshRenderer>();
@@ -254,6 +257,7 @@ public static partial class Scenes
 
 		// HUD
 		Transform hud = UI("HUD", t).transform;
+		Hide(hud.gameObject, view, true, false);
 		Weapons ws = p.AddComponent<Weapons>();
 		ws.View = view;
 		ws.mobile = m;

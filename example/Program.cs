@@ -10,6 +10,13 @@
 //   axis <name> <value>            sets an input axis (Vertical, Horizontal, Mouse X, Mouse Y)
 //   touch <x>,<y> <dx>,<dy>        holds a finger at that screen position, moving by that delta (Mobile's touch
 //                                  look on the right half, with Player Runtime Android); "touch" alone lifts it
+//   remote join <name>             another player joins the current room (played here as the other client)
+//   remote spawn <name> <prefab> <x,y,z> [<rotation>]   that player's client instantiates a networked prefab
+//   remote set <name> <key> <n>    that player's client sets its custom property (as its NetworkManager zeroes Kill, Dead)
+//   remote rpc <object> <method> [args...]   an RPC from another client arrives at the object's view; each argument is
+//                                  converted to the [PunRPC] method's parameter (a player by name), several words to a
+//                                  method taking one array go as its elements (e.g. UpdateCloth Hair2 Face1 Helmet1 ...)
+//   remote leave <name>            that player leaves the room; the objects its client made are removed
 // A frame runs after every event line. Data folder: first argument or GAME_DATA.
 //
 // Events by object name:
@@ -27,9 +34,14 @@
 //   Chat: SendIT;  ChatInput text s
 //   Bomb1, Bomb2 (BombMain): Armed true
 //   KitPlayer: position x,y,z;  Slot(Clone)#n OnClick, OnPointerEnter
+//   Another player (job 14), after hosting: remote join Bob; remote rpc Chat AddCon Bob; remote spawn Bob Player 10,0,0;
+//        remote set Bob Kill 0; remote set Bob Dead 0;
+//        remote rpc Player(Clone)#1 Sync 0,90,0 12,0,3 (rotation, position);  ... SyncNewWeapon 1;  ... UpdateCloth <11 names>;
+//        ... SyncAnimation 0 1 0 false;  remote rpc Player(Clone) MPApplyDamage 200 false Bob AK;  remote leave Bob
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -123,6 +135,12 @@ public static class Program
 					Host.SetTouches();
 				}
 				break;
+			case "remote":
+				if (!Remote(w[1], w.Length > 2 ? w[2].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0]))
+				{
+					return false;
+				}
+				break;
 			case "mouse":
 				Host.SetMouseButton(int.Parse(w[1]), Down(w));
 				break;
@@ -140,6 +158,45 @@ public static class Program
 		}
 		Host.Step();
 		return true;
+	}
+
+	// The other client's part (PhotonRemote): join, spawn, rpc, leave.
+	static bool Remote(string what, string[] a)
+	{
+		switch (what)
+		{
+			case "join":
+				PhotonRemote.Join(a[0]);
+				return true;
+			case "spawn":
+				PhotonRemote.Spawn(PhotonRemote.Find(a[0]), a[1], (Vector3)Convert(a[2], typeof(Vector3)), a.Length > 3 ? (Quaternion)Convert(a[3], typeof(Quaternion)) : Quaternion.identity);
+				return true;
+			case "rpc":
+				GameObject go = Find(a[0]);
+				string[] words = a.Skip(2).ToArray();
+				foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+				{
+					foreach (MethodInfo m in c.GetType().GetMethods(All))
+					{
+						ParameterInfo[] p = m.GetParameters();
+						bool list = p.Length == 1 && p[0].ParameterType.IsArray;
+						if (m.Name == a[1] && m.IsDefined(typeof(PunRPC), true) && (list || p.Length == words.Length))
+						{
+							object[] args = words.Select((s, i) => Convert(s, list ? p[0].ParameterType.GetElementType() : p[i].ParameterType)).ToArray();
+							PhotonRemote.Rpc(go.GetComponent<PhotonView>(), a[1], args);
+							return true;
+						}
+					}
+				}
+				return false;
+			case "set":
+				PhotonRemote.Find(a[0]).SetCustomProperties(new ExitGames.Client.Photon.Hashtable() { { a[1], int.Parse(a[2]) } });
+				return true;
+			case "leave":
+				PhotonRemote.Leave(PhotonRemote.Find(a[0]));
+				return true;
+		}
+		return false;
 	}
 
 	static bool Down(string[] w)
@@ -245,6 +302,10 @@ public static class Program
 		if (t == typeof(string))
 		{
 			return s;
+		}
+		if (t == typeof(PhotonPlayer))
+		{
+			return Array.Find(PhotonNetwork.playerList, p => p.name == s);
 		}
 		if (t.IsEnum)
 		{

@@ -87,11 +87,12 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_ServerListShowsLeftRoom()
+	public void Job08_ServerListShowsLeftRoomWithThePlayerStillIn()
 	{
-		HostAndLeave("List8", "NetworkManager MaxPlayers 6", "NetworkManager PasswordProtected true", "NetworkManager Password pw");
+		HostRoom("Ann", "List8", "NetworkManager MaxPlayers 6", "NetworkManager PasswordProtected true", "NetworkManager Password pw");
+		Do("remote join Bob", "GameController ChangeMenu MainMenu", "wait 2", "Menu ChangeMenu Multiplayer");
 		GameObject row = Obj(Row("List8"));
-		Assert.Equal("0/6", Scenes.Part<Text>(row, "ServerPlayers").text);
+		Assert.Equal("1/6", Scenes.Part<Text>(row, "ServerPlayers").text);
 		Assert.Equal("Desert", Scenes.Part<Text>(row, "ServerMap").text);
 		Assert.Equal("FFA", Scenes.Part<Text>(row, "ServerMode").text);
 		Assert.True(Scenes.Part<Image>(row, "ServerLock").enabled);
@@ -150,6 +151,29 @@ public class MultiplayerTests : GameTest
 		Do("ChatInput text hello all", "Chat SendIT", "wait 0.1");
 		Assert.EndsWith("\n[Cid]: hello all", chat.chatBox.text);
 		Assert.Equal("", Get<InputField>("ChatInput").text);
+		Do("remote join Gus", "remote rpc Chat AddCon Gus", "remote leave Gus", "wait 0.1");
+		Assert.EndsWith("\nconnected: Gus\ndisconnected: Gus", chat.chatBox.text);
+	}
+
+	// Another client's player: its copy here takes no input, shows its name, follows its Sync and cloth RPCs, and goes when it leaves.
+	[Fact]
+	public void Job14_AnotherPlayersCopyMovesDressesAndLeaves()
+	{
+		HostRoom("Hal", "Copy14");
+		Do("remote join Bob", "remote spawn Bob Player 10,0,0", "wait 0.5");
+		GameObject copy = Obj("Player(Clone)#1");
+		Assert.Equal("Bob", copy.GetComponentInChildren<TextMesh>().text);
+		Assert.False(copy.GetComponent<Mobile>().enabled || copy.GetComponent<Weapons>().enabled);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<Camera>());
+		Do("remote rpc Player(Clone)#1 Sync 0,90,0 20,0,5", "remote rpc Player(Clone)#1 UpdateCloth Hair2 Face1 Helmet1 None Shirt2 None None None None Pants2 Shoes2", "wait 1");
+		Assert.True(Vector3.Distance(new Vector3(20, 0, 5), copy.transform.position) < 0.01f);
+		Assert.Equal(90, copy.transform.eulerAngles.y, 1);
+		ClothSync cloths = copy.GetComponent<ClothSync>();
+		Assert.True(cloths.GetClothBase("Helmet1").Cloth.activeSelf && cloths.GetClothBase("Shirt2").Cloth.activeSelf);
+		Assert.False(cloths.GetClothBase("Shirt1").Cloth.activeSelf);
+		Do("remote leave Bob", "wait 0.1");
+		Assert.Null(Obj("Player(Clone)#1"));
+		Assert.NotNull(Obj("Player(Clone)"));
 	}
 
 	// The kill a second client's bullet would send: the player killed by itself with the AK.
@@ -195,6 +219,10 @@ public class MultiplayerTests : GameTest
 		Assert.Contains("\nkilled by Eve\ndied: Eve", Get<Text>("ChatBox").text);
 		Do("wait 5");
 		Assert.Null(Obj("Kill0"));
+		Do("remote join Bob", "wait 5", "remote rpc Player(Clone) MPApplyDamage 200 false Bob AK", "wait 0.1");
+		Assert.Equal(new[] { "Bob", "Eve" }, new[] { Get<Text>("Killer0").text, Get<Text>("Victim0").text });
+		Assert.Equal(Color.red, Get<Text>("Killer0").color);
+		Assert.Equal(1, PhotonRemote.Find("Bob").GetScore());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
-// Stand-in for Photon PUN and the Photon Cloud: one client in this process and an in-memory server whose rooms last for the process.
+// Stand-in for Photon PUN and the Photon Cloud: one client in this process and an in-memory server whose rooms last for the process
+// (the other players of a room are played by PhotonRemote).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -26,7 +27,16 @@ public static class PhotonNetwork
 
 	public static string playerName { get { return player.name; } set { player.name = value; } }
 
-	public static PhotonPlayer[] playerList { get { return new PhotonPlayer[] { player }; } }
+	public static PhotonPlayer[] playerList
+	{
+		get
+		{
+			List<PhotonPlayer> all = new List<PhotonPlayer> { player };
+			if (inRoom)
+				all.AddRange(room.others);
+			return all.ToArray();
+		}
+	}
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
@@ -73,22 +83,37 @@ public static class PhotonNetwork
 	{
 		room = target;
 		player.ID = 1;
+		SendToAll("OnJoinedRoom", null);
+	}
+
+	// PUN's callbacks: the message goes to every active MonoBehaviour.
+	internal static void SendToAll(string message, object value)
+	{
 		List<GameObject> receivers = new List<GameObject>();
 		foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>())
 			if (!receivers.Contains(script.gameObject))
 				receivers.Add(script.gameObject);
 		foreach (GameObject receiver in receivers)
 			if (receiver != null)
-				receiver.SendMessage("OnJoinedRoom", SendMessageOptions.DontRequireReceiver);
+				receiver.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public static bool LeaveRoom()
 	{
 		if (!inRoom)
 			return false;
+		Cleanup(view => true);
 		room = null;
 		player.ID = -1;
 		return true;
+	}
+
+	// The objects instantiated over the network that leave with their player (PUN cleans them up at once).
+	internal static void Cleanup(System.Predicate<PhotonView> leaving)
+	{
+		foreach (PhotonView view in Object.FindObjectsOfType<PhotonView>())
+			if (view && view.ownerId != 0 && leaving(view))
+				Object.DestroyImmediate(view.gameObject);
 	}
 
 	public static void LoadLevel(string levelName)
@@ -97,6 +122,12 @@ public static class PhotonNetwork
 	}
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
+	{
+		return Instantiate(prefabName, position, rotation, player);
+	}
+
+	// The client of owner instantiates: its views are owner's.
+	internal static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner)
 	{
 		if (!inRoom)
 		{
@@ -113,7 +144,7 @@ public static class PhotonNetwork
 		foreach (PhotonView view in clone.GetComponentsInChildren<PhotonView>())
 		{
 			view.viewID = ++lastViewId;
-			view.ownerId = player.ID;
+			view.ownerId = owner.ID;
 		}
 		return clone;
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN and the Photon Cloud: the player of this client (the only one), its properties and score.
+// Stand-in for Photon PUN and the Photon Cloud: a player of the room (this client's or another's), its properties and score.
 using ExitGames.Client.Photon;
 
 public class PhotonPlayer
@@ -9,9 +9,14 @@ public class PhotonPlayer
 
 	public Hashtable customProperties { get; private set; }
 
-	internal PhotonPlayer()
+	internal PhotonPlayer() : this(-1, "")
 	{
-		ID = -1;
+	}
+
+	internal PhotonPlayer(int id, string playerName)
+	{
+		ID = id;
+		name = playerName;
 		customProperties = new Hashtable();
 	}
 

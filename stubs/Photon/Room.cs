@@ -1,4 +1,5 @@
 // Stand-in for Photon PUN and the Photon Cloud: rooms held by the in-memory server.
+using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
 public class RoomInfo
@@ -11,7 +12,10 @@ public class RoomInfo
 
 	public bool removedFromList { get; internal set; }
 
-	public int playerCount { get { return PhotonNetwork.room == this ? 1 : 0; } }
+	// The players of other clients in this room (PhotonRemote).
+	internal readonly List<PhotonPlayer> others = new List<PhotonPlayer>();
+
+	public int playerCount { get { return others.Count + (PhotonNetwork.room == this ? 1 : 0); } }
 
 	internal RoomInfo(string roomName, RoomOptions options)
 	{
