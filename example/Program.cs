@@ -305,7 +305,7 @@ public static class Program
 		}
 		if (t == typeof(PhotonPlayer))
 		{
-			return Array.Find(PhotonNetwork.playerList, p => p.name == s);
+			return PhotonRemote.Find(s);
 		}
 		if (t.IsEnum)
 		{

@@ -13,9 +13,10 @@ public static class PhotonRemote
 		return joined;
 	}
 
+	// A player of the room by name.
 	public static PhotonPlayer Find(string playerName)
 	{
-		return PhotonNetwork.room.others.Find(p => p.name == playerName);
+		return System.Array.Find(PhotonNetwork.playerList, p => p.name == playerName);
 	}
 
 	// The other player's client instantiates: the copy here is that player's (isMine false).
