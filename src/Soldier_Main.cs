@@ -344,15 +344,14 @@ public class Soldier_Main: MonoBehaviour {
 						// the soldier moves on after about 5 to 6 s.
 						IdleTime = Time.time + 5f;
 
-						// After the last waypoint the index wraps to 0. The destination is set on
-						// the next Go tick.
+						// After the last waypoint the index wraps to 0.
 						if(NextWaypoint == WaypointManager.WayPoints.Length - 1) {
 							NextWaypoint = 0;
 						}
 						else { 
 							NextWaypoint++;
-							Agent.destination = WaypointManager.WayPoints[NextWaypoint];
 						}
+						Agent.destination = WaypointManager.WayPoints[NextWaypoint];
 
 						Agent.Stop();
 

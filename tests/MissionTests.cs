@@ -99,6 +99,9 @@ public class MissionTests : GameTest
 		Mission(3.1f);
 		Soldier_Main s = Get<Soldier_Main>("Soldier");
 		Until(() => s.transform.position.x > 100, 5);
+		// Back near WP0 (100,170) after WP3 (100,180).
+		Until(() => s.transform.position.z > 179.5f && s.transform.position.x < 102, 20);
+		Until(() => s.transform.position.z < 172 && s.transform.position.x < 102, 12);
 		Do("Player position 100,0,140");
 		Until(() => Health.Health < 100, 8);
 		Assert.Equal(Soldier_AI.Attack, s.AI_Target);
