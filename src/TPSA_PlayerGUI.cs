@@ -93,7 +93,7 @@ public class TPSA_PlayerGUI : MonoBehaviour
         if (Bullets.enabled == true)
         {
             ShowBullets();
-        } else
+        } else if (WeaponBullets.Length > 0)
         {
             WeaponBulletsSource.texture = WeaponBullets[0];
         }

@@ -351,7 +351,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
                     x += 92;
 
 
-                    if (i == 5)
+                    if (i == ItemsPerLine)
                     {
                         x = 9;
                         y -= 70;
@@ -435,7 +435,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
                 x += 92;
 
 
-                if (i == 5)
+                if (i == ItemsPerLine)
                 {
                     x = 9;
                     y -= 70;

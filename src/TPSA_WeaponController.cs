@@ -136,7 +136,7 @@ public class TPSA_WeaponController : MonoBehaviour
                 Texture CT = Crosshair;
                 if (CurrentSelectedWeapon != null && CurrentSelectedWeapon.Crosshair != null)
                     CT = CurrentSelectedWeapon.Crosshair;
-                GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.g, 0.5f);
+                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
                 // Screen.width / 2 is integer division. At 1920x1080 with size 80 the rect starts
                 // at (920, 500), which centres it.
                 GUI.DrawTexture(new Rect((Screen.width / 2) - (crosshairCurretSize * 0.5f), (Screen.height / 2) - (crosshairCurretSize * 0.5f), crosshairCurretSize, crosshairCurretSize), CT, ScaleMode.ScaleToFit, true, 0);
@@ -592,7 +592,7 @@ public class TPSA_WeaponController : MonoBehaviour
             // value and doRaycast false.
             if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged")
             {
-                tag = hit.collider.tag;
+                string tag = hit.collider.tag;
                 doRaycast = true;
                 // Distance is measured from the character, not the camera.
                 DistanceToTarget = Vector3.Distance(hit.point, PController.AimController.Character.position);

@@ -93,6 +93,7 @@ public class KitTests : GameTest
 		Do("key E down", "key E up", "mouse 1 down", "wait 0.1");
 		Assert.Equal(8, Get<Camera>("KitCamera").fieldOfView);
 		Assert.True(wc.DrawCrosshair && wc.ActivateScope);
+		Assert.Equal("Player", Obj("KitPlayer").tag);
 		Do("mouse 1 up", "wait 0.1");
 		Assert.Equal(60, Get<Camera>("KitCamera").fieldOfView);
 		Do("key E down", "key E up");
