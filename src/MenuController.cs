@@ -47,7 +47,7 @@ public class MenuController : MonoBehaviour
     SaveLoader Save;
     public void ShowDropDown(int id)
     {
-        if (id != dropId || !dropDownShowed)
+        if (id != dropId || !dropDownShowed || WeaponChange)
         {
             DropDown.rect.anchoredPosition3D = Changer[id].position.anchoredPosition3D;
             dropId = id;
@@ -84,7 +84,7 @@ public class MenuController : MonoBehaviour
     }
     public void ShowWeaponDropDown(int id)
     {
-        if (id != dropId || !dropDownShowed)
+        if (id != dropId || !dropDownShowed || !WeaponChange)
         {
             DropDown.rect.anchoredPosition3D = WeaponChangers[id].position.anchoredPosition3D;
             dropId = id;
@@ -230,7 +230,7 @@ public class MenuController : MonoBehaviour
             {
                 WeaponInfo Save = GetWeaponSave(Virtual.Save.GarantedSave.Weapons[i]);
                 WeaponClass Class = GetWeaponBase(Virtual.Save.GarantedSave.Weapons[i]);
-                WeaponChangers[i].AmmoInfo.enabled = GetWeaponBase(Virtual.Save.GarantedSave.Weapons[i]).NeedAmmoShow;
+                WeaponChangers[i].AmmoInfo.enabled = Save != null && Class.NeedAmmoShow;
                 if (Save != null)
                 {
                     WeaponChangers[i].AmmoInfo.text = "" + Save.Ammo + "/" + Save.HasAmmo;

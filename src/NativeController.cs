@@ -23,6 +23,11 @@ public class NativeController : MonoBehaviour
 		NoUpdate();
 	}
 
+	void OnDestroy ()
+	{
+		GooglePlayConnection.ActionConnectionResultReceived -= Auth;
+	}
+
 	void NoUpdate ()
 	{
 		SA_Singleton<GooglePlayManager>.Instance.SubmitScoreById("YOUR_LEADERBOARD_ID", 1L);

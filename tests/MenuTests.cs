@@ -107,7 +107,9 @@ public class MenuTests : GameTest
 		Assert.Contains("Helmet1", File.ReadAllText(Path.Combine(Data, "Garanted.ks")));
 		Do("Menu ChangeMenu Shop", "Shop SetCategory 1", "Shop SetCategory 3");
 		Assert.Contains("AK ammo", Screen);
-		Do("Menu ChangeMenu Customize", "Menu ChangeMenu Singleplayer", "wait 1");
+		Do("Menu ChangeMenu Customize", "wait 0.1");
+		Assert.False(Get<Text>("WeaponSlot0Ammo").enabled);
+		Do("Menu ChangeMenu Singleplayer", "wait 1");
 		Assert.Equal(3f, (float)typeof(Mobile).GetField("Sensetivity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<Mobile>("Player")));
 		Program.Start();
 		Assert.Equal(3f, Get<MenuController>("Menu").Sensetivity.value);
