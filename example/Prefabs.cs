@@ -218,7 +218,7 @@ public static partial class Scenes
 		c.Speed.CrouchSpeed = 2;
 		c.Speed.WalkSpeed = 4;
 		c.Speed.RunSpeed = 7;
-		c.Speed.JumpSpeed = 60;
+		c.Speed.JumpSpeed = 5;
 		c.ThirdAnimator = third;
 		c.MainCamera = cam;
 		c.Bob = bob;

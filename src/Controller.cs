@@ -52,6 +52,7 @@ public class Controller : MonoBehaviour {
 			Speed.curSpeed = Speed.CrouchSpeed;
 		}
 		ThirdAnimator.SetFloat("Direction",mobile.Move.x);
+		float fall = CC.isGrounded ? 0 : moveDirection.y;
 		moveDirection = new Vector3(mobile.Move.x,0,0);
 		if(mobile.GetKey(KeyCode.LeftShift))
 		{
@@ -76,6 +77,7 @@ public class Controller : MonoBehaviour {
         }
 		moveDirection = transform.TransformDirection(moveDirection);
 		moveDirection *= Speed.curSpeed;
+		moveDirection.y = fall;
 		if(mobile.GetKeyDown(KeyCode.Space) && CC.isGrounded)
 		{
             ThirdAnimator.SetTrigger("Jump");
@@ -85,7 +87,7 @@ public class Controller : MonoBehaviour {
             }
             moveDirection.y = Speed.JumpSpeed;
 		}
-        moveDirection.y -= gravity;
+        moveDirection.y -= gravity * Time.deltaTime;
 		CC.Move(moveDirection * Time.deltaTime);
     }
 	void ToCrouch()

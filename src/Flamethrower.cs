@@ -94,19 +94,18 @@ public class Flamethrower : MonoBehaviour
 				bool Playered = false; 
 				if (dr)
 				{
-					// Damage per tick is DMG times the current frame time. Example: DMG 50 at 60
-					// fps gives about 0.83.
-					dr.FlamethrowerDMG(DMG * Time.deltaTime);
+					// Damage per tick is DMG, as the tick comes once a second.
+					dr.FlamethrowerDMG(DMG);
 				}
 				else if (health)
 				{
 					if (!Virtual.inNetwork)
 					{
-						health.ApplyDamage(DMG * Time.deltaTime, true);
+						health.ApplyDamage(DMG, true);
 					}
 					else
 					{
-						health.View.RPC("MPApplyDamage",PhotonTargets.All,DMG * Time.deltaTime,true,View.owner,Name);
+						health.View.RPC("MPApplyDamage",PhotonTargets.All,DMG,true,View.owner,Name);
 					}
 					Playered = true;
 				}

@@ -51,11 +51,11 @@ public class GrenadeExploser : MonoBehaviour {
 
 					if(H) {
 						if(!inNetwork) {
-							H.ApplyDamage(50f, false);
+							H.ApplyDamage(DMG, false);
 						}
 						else {
 							// Passes the grenade's owner and weapon name along with the damage.
-							H.View.RPC("MPApplyDamage", PhotonTargets.All, 50.050003f, false, View.owner, WeaponName);
+							H.View.RPC("MPApplyDamage", PhotonTargets.All, DMG, false, View.owner, WeaponName);
 						}
 					}
 					else if(DS) {

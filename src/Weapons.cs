@@ -52,13 +52,13 @@ public class Weapons: MonoBehaviour
 			wep.AllFirst.SetActive(false);
 			wep.AllThird.SetActive(false);
 		}
-		curWeapon = WeaponHas[0];
 		if (!inNetwork ||inNetwork && View.isMine)
 		{
 			Virtual.Weapons = this;
 		}
 		if (!inNetwork)
 		       WeaponHas = Virtual.Save.GarantedSave.Weapons;
+		curWeapon = WeaponHas[0];
 		// Remote copies stop here. They never switch weapons or pick up ammo themselves and only
 		// follow SyncNewWeapon.
 		if (!View.isMine && inNetwork)
@@ -295,9 +295,9 @@ public class Weapons: MonoBehaviour
 				int AllowedInMagazine = w.MaxAmmo;
 				if (AllowedHas >= howMuch)
 				{
-					int willAdd = AllowedHas-w.AmmoIn;
+					int willAdd = Mathf.Min(AllowedInMagazine-w.AmmoIn, howMuch);
 					howMuch-=willAdd;
-					w.AmmoIn = AllowedHas;
+					w.AmmoIn += willAdd;
 				}
 				w.AmmoHas+=howMuch;
 				if (w.AmmoHas > AllowedHas)
@@ -366,9 +366,9 @@ public class Weapons: MonoBehaviour
 									}
 									else
 									{
-										// In a network game the item count is reduced on the other
-										// clients through a buffered RPC, not here.
-										inf.GetComponent<PhotonView>().RPC("MinusAmmo",PhotonTargets.OthersBuffered,toMax);
+										// In a network game the item count is reduced on every client,
+										// this one too, through a buffered RPC.
+										inf.GetComponent<PhotonView>().RPC("MinusAmmo",PhotonTargets.AllBuffered,toMax);
 									}
 								}
 								else
@@ -380,7 +380,7 @@ public class Weapons: MonoBehaviour
 									}
 									else
 									{
-										inf.GetComponent<PhotonView>().RPC("MinusAmmo",PhotonTargets.OthersBuffered,inf.Ammo);
+										inf.GetComponent<PhotonView>().RPC("MinusAmmo",PhotonTargets.AllBuffered,inf.Ammo);
 									}
 								}
 							}

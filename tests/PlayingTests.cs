@@ -42,7 +42,7 @@ public class PlayingTests : GameTest
 		Assert.Equal(ControllerSpeedState.Stand, c.State);
 		Assert.True(Obj("PlayerCamera").transform.localPosition.y > 1.4f);
 		float ground = p.position.y;
-		Do("Player SetKeyDown Space");
+		Do("Player SetKeyDown Space", "wait 0.3");
 		Assert.True(p.position.y > ground + 0.5f);
 		Do("wait 1");
 		Assert.Equal(ground, p.position.y, 2);
@@ -172,6 +172,16 @@ public class PlayingTests : GameTest
 		Assert.Equal(97, f.AmmoIn);
 	}
 
+	// The flame's damage per once-a-second tick is its DMG (50): the turret (60) is left at 10.
+	[Fact]
+	public void Job19_FlamethrowerTickDealsFullDamage()
+	{
+		Mission(8);
+		TrutterControl turret = Get<TrutterControl>("Turret");
+		Do("Player SetKeyDown Alpha1", "wait 1", "Player SetKeyDown Alpha1", "wait 1", "Player position 197,0,100", "Player rotation 0,90,0", "Player SetKey Mouse0", "wait 1", "Player SetKeyUp Mouse0");
+		Assert.Equal(10, turret.Health);
+	}
+
 	[Fact]
 	public void Job20_GrenadeExplodesOnContactDamagesInRadius()
 	{
@@ -184,6 +194,17 @@ public class PlayingTests : GameTest
 		Assert.NotNull(Obj("Explosion(Clone)"));
 		Assert.Equal(50, Get<MainHealth>("Player").Health);
 		Assert.True(Get<Exploser>("Barrel").Explosed);
+	}
+
+	// A grenade's damage to a player is its DMG.
+	[Fact]
+	public void Job20_GrenadeDamagesPlayerByItsDMG()
+	{
+		Scenes.Asset("ThrownGrenade").GetComponent<GrenadeExploser>().DMG = 20;
+		Mission(8);
+		Do("Player SetKeyDown Alpha0", "wait 1");
+		Throw();
+		Assert.Equal(80, Get<MainHealth>("Player").Health);
 	}
 
 	[Fact]
@@ -214,6 +235,33 @@ public class PlayingTests : GameTest
 		Assert.Equal(30, far.Ammo);
 		Assert.Equal(30, pistol.Ammo);
 		Assert.Equal(36, W.GetWeapon("Pistol").AmmoHas);
+	}
+
+	// In a room the item is reduced here too, so it cannot fill the reserve again.
+	[Fact]
+	public void Job21_PickupInRoomReducesItem()
+	{
+		Do("Menu ChangeMenu Multiplayer", "MultiPlayer GO CreateServer", "NetworkManager Username Ann", "NetworkManager ServerName R21", "NetworkManager StartServer", "wait 3", "Player(Clone) position 100,0,100");
+		WeaponClass ak = Get<Weapons>("Player(Clone)").GetWeapon("AK");
+		ak.AmmoHas = 105;
+		ItemInfer item = Drop(101, "AK");
+		Do("wait 3.1");
+		Assert.Equal(120, ak.AmmoHas);
+		Assert.Equal(15, item.Ammo);
+	}
+
+	// Added ammo fills the magazine up to its size (30), the rest goes to the reserve.
+	[Fact]
+	public void AddWeaponAmmoFillsMagazineThenReserve()
+	{
+		Mission(8);
+		WeaponClass ak = W.GetWeapon("AK");
+		ak.AmmoIn = 10;
+		ak.AmmoHas = 0;
+		W.AddWeaponAmmo(5, "AK");
+		Assert.Equal((15, 0), (ak.AmmoIn, ak.AmmoHas));
+		W.AddWeaponAmmo(30, "AK");
+		Assert.Equal((30, 15), (ak.AmmoIn, ak.AmmoHas));
 	}
 
 	[Fact]
