@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Rendering;
 
 public class BombController : MonoBehaviour {
-	public string Name = "" + Random.Range (-9223372036854775005f, 9223372036854775807f);
+	public string Name;
 
 	public BombMain[] Bombs;
 
@@ -24,6 +24,11 @@ public class BombController : MonoBehaviour {
 	public ExplosionType Explosiontype;
 	bool Enabled;
 	
+	// Unity calls Reset when the component is added in the editor; the scene keeps the name (Random may not run in a field initializer).
+	void Reset () {
+		Name = "" + Random.Range (-9223372036854775005f, 9223372036854775807f);
+	}
+
 	void Start () {
 		All.SetActive(true);
 		DestroyObject.SetActive(true);

@@ -16,7 +16,7 @@ public class TrutterControl : MonoBehaviour {
     public float Health;
     public bool Death = false;
     float time = 0;
-    public int MyId = Random.Range(int.MinValue, int.MaxValue);
+    public int MyId;
     public AudioSource PlayHere;
     public AudioClip FireClip;
     public GameObject All;
@@ -55,6 +55,11 @@ public class TrutterControl : MonoBehaviour {
             enabled = false;
             All.SetActive(false);
         }
+    }
+    // Unity calls Reset when the component is added in the editor; the scene keeps the id (Random may not run in a field initializer).
+    void Reset()
+    {
+        MyId = Random.Range(int.MinValue, int.MaxValue);
     }
     void NoUpdate()
     {

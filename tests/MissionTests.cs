@@ -142,6 +142,18 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
+	public void ZombiePatrolWalksToEachWaypointInTurn()
+	{
+		Mission(3.1f);
+		AIMain z = Get<AIMain>("Zombie");
+		Vector3[] wp = (Vector3[])typeof(AIMain).GetField("wayPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(z);
+		foreach (int i in new[] { 0, 1, 0 })
+		{
+			Until(() => Vector3.Distance(z.transform.position, wp[i]) < 2, 25);
+		}
+	}
+
+	[Fact]
 	public void Job30_TurretWakesNearFiresAndExplodes()
 	{
 		Mission(3.1f);

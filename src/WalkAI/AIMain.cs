@@ -57,6 +57,7 @@ namespace WalkAI
             View = GetComponent<PhotonView>();
             AttackSound = GetComponent<AudioSource>();
             AddHealth();
+            agent = GetComponent<NavMeshAgent>();
             if ((View.isMine && InNetwork) || !InNetwork)
             {
                 Health = Health * 10;
@@ -64,7 +65,6 @@ namespace WalkAI
                 Agr = Agr * Agr;
                 StopDistance = StopDistance * StopDistance;
                 myTransform = transform;
-                agent = GetComponent<NavMeshAgent>();
                 if (!DeathAnimation)
                 {
                     SetRagdoll(0);
@@ -192,13 +192,13 @@ namespace WalkAI
                         lastStop = stops;
                     }
                     Model.localPosition = new Vector3(0,0,0);
-                    Model.localRotation = new Quaternion(0, 0, 0,0);
+                    Model.localRotation = Quaternion.identity;
                     time = Time.timeSinceLevelLoad;
                     if (AiState == AIState.Patrol)
                     {
                         curWp = wayPoints[lastWayPoint];
                         wayDist = Distance(myTransform.position - curWp);
-                        float dist = Distance(myTransform.position - agent.path.corners[agent.path.corners.Length - 1]);
+                        float dist = wayDist;
                         if (dist < StopDistance)
                         {
                             lastWayPoint++;
@@ -207,7 +207,7 @@ namespace WalkAI
                                 lastWayPoint = 0;
                             }
                             stops = true;
-                            speed -= Time.fixedDeltaTime;
+                            speed -= Time.deltaTime;
                             if (speed < 0f)
                             {
                                 speed = 0;
@@ -226,7 +226,7 @@ namespace WalkAI
                         {
                             if (nawWait < time )
                             {
-                                speed += Time.fixedDeltaTime;
+                                speed += Time.deltaTime;
                                 if (speed > 1)
                                 {
                                     speed = 1;
@@ -243,7 +243,7 @@ namespace WalkAI
                             }
                             else
                             {
-                                speed -= Time.fixedDeltaTime;
+                                speed -= Time.deltaTime;
                                 if (speed < 0f)
                                 {
                                     speed = 0;
@@ -278,7 +278,7 @@ namespace WalkAI
                             }
                             else
                             {
-                                speed -= Time.fixedDeltaTime;
+                                speed -= Time.deltaTime;
                                 if (speed < 0f)
                                 {
                                     speed = 0;
@@ -297,7 +297,7 @@ namespace WalkAI
                         else
                         {
                             agent.destination = enemyPos;
-                            speed += Time.fixedDeltaTime;
+                            speed += Time.deltaTime;
                             if (speed > 1)
                             {
                                 speed = 1;
@@ -483,11 +483,12 @@ namespace WalkAI
         void OnDrawGizmos()
         {
             Gizmos.color = Color.red;
-            Gizmos.DrawWireSphere(transform.position, StopDistance);
+            // Start squares the owner's radii (and sets myTransform).
+            Gizmos.DrawWireSphere(transform.position, myTransform ? Mathf.Sqrt(StopDistance) : StopDistance);
             Gizmos.color = Color.green;
-            Gizmos.DrawWireSphere(transform.position, MaxGo);
+            Gizmos.DrawWireSphere(transform.position, myTransform ? Mathf.Sqrt(MaxGo) : MaxGo);
             Gizmos.color = Color.yellow;
-            Gizmos.DrawWireSphere(transform.position, Agr);
+            Gizmos.DrawWireSphere(transform.position, myTransform ? Mathf.Sqrt(Agr) : Agr);
         }
         RagdollState Ragdoll = RagdollState.Ragdolled;
         [PunRPC]
