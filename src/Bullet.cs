@@ -30,7 +30,7 @@ public class Bullet : MonoBehaviour {
 		if (Virtual.inNetwork) {
 			enabled = View.isMine;
 		}
-		StartCoroutine(OneUpdate());
+		if (enabled) StartCoroutine(OneUpdate());
 	}
 
 	IEnumerator OneUpdate () {

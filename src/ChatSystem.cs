@@ -67,12 +67,13 @@ public class ChatSystem : MonoBehaviour
 
 	void OnPhotonPlayerDisconnected(PhotonPlayer player)
 	{
-		View.RPC("DelCon", PhotonTargets.AllViaServer, player.name);
+		DelCon(player.name);
 	}
 	
 	void SendText()
 	{
 		View.RPC("GetText", PhotonTargets.AllViaServer, "["+ username+ "]: " + inputBox.text);
+		inputBox.text = string.Empty;
 	}
 	
 	public void SendSystemText(string txt)
@@ -123,7 +124,6 @@ public class ChatSystem : MonoBehaviour
 	void GetText(string newText)
 	{
 		chatBox.text = chatBox.text + "\n" + newText;
-		inputBox.text = string.Empty;
 		chatString = string.Empty;
 		chatting = false;
 	}

@@ -131,7 +131,7 @@ public class FFAController : MonoBehaviour
 					for(int i = 0;i < AllPlay.Count - j - 1;i++)
 						
 					{
-						if(AllPlay[i].GetScore() > AllPlay[i + 1].GetScore())
+						if(AllPlay[i].GetScore() < AllPlay[i + 1].GetScore())
 						{
 							Temp = AllPlay[i + 1];
 							AllPlay[i + 1] = AllPlay[i];

@@ -28,7 +28,7 @@ public class MultiPlayer : MonoBehaviour
 	public void Connect(RoomInfo data)
 	{
 		GO(MPMenu.TryConnect.ToString());
-		StartCoroutine(connect(data));
+		StartCoroutine("connect", data);
 	}
 
 	IEnumerator connect(RoomInfo data)

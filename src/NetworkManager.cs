@@ -143,14 +143,18 @@ public class NetworkManager : Photon.MonoBehaviour
             options.customRoomProperties = new ExitGames.Client.Photon.Hashtable();
             options.customRoomProperties.Add("Map", CurentMap.ToString());
             options.customRoomProperties.Add("GameMode", CurrentGameMode.ToString());
-            options.maxPlayers = byte.Parse(advancedSettings.maxPlayers);
+            byte max;
+            if (!byte.TryParse(advancedSettings.maxPlayers, out max))
+                return;
+            options.maxPlayers = max;
             if (options.maxPlayers > 8)
             {
                 options.maxPlayers = 8;
             }
 
 
-            if (advancedSettings.serverPort == string.Empty || int.Parse(advancedSettings.serverPort) <= 0 || int.Parse(advancedSettings.serverPort) > 65535)
+            int port;
+            if (advancedSettings.serverPort == string.Empty || !int.TryParse(advancedSettings.serverPort, out port) || port <= 0 || port > 65535)
                 return;
 
             if (advancedSettings.maxPlayers == string.Empty || int.Parse(advancedSettings.maxPlayers) <= 0)
@@ -210,7 +214,7 @@ public class NetworkManager : Photon.MonoBehaviour
         if (SceneManager.GetActiveScene().name == "Menu")
         {
             hostList = PhotonNetwork.GetRoomList();
-            if (hostList != null && hostList.Length > 0)
+            if (hostList != null)
             {
                 yield return new WaitForFixedUpdate();
                 DestroyCurrentButtons();

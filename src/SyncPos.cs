@@ -58,7 +58,7 @@ public class SyncPos : MonoBehaviour {
             {
                 tr = transform;
             }
-            if (rg)
+            if (rg && !isMine)
             {
                 rg.isKinematic = true;
                 rg.useGravity = false;

@@ -153,6 +153,8 @@ public class MultiplayerTests : GameTest
 		Assert.Equal("", Get<InputField>("ChatInput").text);
 		Do("remote join Gus", "remote rpc Chat AddCon Gus", "remote leave Gus", "wait 0.1");
 		Assert.EndsWith("\nconnected: Gus\ndisconnected: Gus", chat.chatBox.text);
+		Do("ChatInput text half", "remote rpc Chat GetText [Hal]:hi", "wait 0.1");
+		Assert.Equal("half", Get<InputField>("ChatInput").text);
 	}
 
 	// Another client's player: its copy here takes no input, shows its name, follows its Sync and cloth RPCs, and goes when it leaves.
@@ -174,6 +176,29 @@ public class MultiplayerTests : GameTest
 		Do("remote leave Bob", "wait 0.1");
 		Assert.Null(Obj("Player(Clone)#1"));
 		Assert.NotNull(Obj("Player(Clone)"));
+	}
+
+	// The owner's synced rigidbody keeps its physics.
+	[Fact]
+	public void Job14_OwnSyncedBodyKeepsItsPhysics()
+	{
+		HostRoom("Jo", "Body14");
+		Rigidbody rg = new GameObject("Car").AddComponent<Rigidbody>();
+		rg.useGravity = true;
+		Get<SyncPos>("Player(Clone)").rg = rg;
+		Do("wait 0.1");
+		Assert.True(rg.useGravity && !rg.isKinematic);
+	}
+
+	// Bob's bullet flies at Cat: its copy here sends no damage (Bob's client does).
+	[Fact]
+	public void OthersBulletCopyHereSendsNoDamage()
+	{
+		HostRoom("Ida", "Shot14");
+		Do("remote join Bob", "remote join Cat", "remote spawn Cat Player 0,0,20", "wait 0.5");
+		PhotonRemote.Spawn(PhotonRemote.Find("Bob"), "Bullet", new Vector3(0, 1, 10), Quaternion.identity).GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 60);
+		Do("wait 1");
+		Assert.Equal(100, Get<MainHealth>("Player(Clone)#1").Health);
 	}
 
 	// The kill a second client's bullet would send: the player killed by itself with the AK.
@@ -203,6 +228,14 @@ public class MultiplayerTests : GameTest
 		Do("FFA Close", "wait 0.2");
 		Assert.Equal(GameMenu.Game, Get<GameController>("GameController").curMenu);
 		Assert.Null(Obj("Scoreboard"));
+	}
+
+	[Fact]
+	public void Job11_ScoreboardListsTopScoreFirst()
+	{
+		HostRoom("Kim", "Top11");
+		Do("remote join Bob", "remote set Bob score 99", "GameController ChangeMenu GameMode", "wait 0.2");
+		Assert.Equal("Bob", Get<Text>("RowUser").text);
 	}
 
 	[Fact]

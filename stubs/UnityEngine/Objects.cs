@@ -217,10 +217,10 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Host.time + time }); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName)
+		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
 			bool found;
-			IEnumerator routine = Host.Invoke(this, methodName, null, out found) as IEnumerator;
+			IEnumerator routine = Host.Invoke(this, methodName, value, out found) as IEnumerator;
 			return routine == null ? null : Host.StartCoroutine(this, routine, methodName);
 		}
 
