@@ -32,7 +32,7 @@ public class FindEnemy : MonoBehaviour {
                 if (hitCollider != null && hitCollider.tag == EnemyTag)
                 {
                    enemy = hitCollider.transform;
-                    if (Vector3.Angle(enemy.position, Eye.position) < MaxAngle)
+                    if (Vector3.Angle(enemy.position - Eye.position, Eye.forward) < MaxAngle)
                     {
                         AIMain.SetEnemy(enemy);
                         GameObject[] gos;
@@ -40,7 +40,7 @@ public class FindEnemy : MonoBehaviour {
                         Vector3 position = myTransform.position;
                         foreach (GameObject go in gos)
                         {
-                            if ((go.transform.position - position).sqrMagnitude < EngageDistance)
+                            if ((go.transform.position - position).sqrMagnitude < EngageDistance * EngageDistance)
                             {
 
                                 go.SendMessage("SetEnemy", enemy);

@@ -24,6 +24,7 @@ public class HelicopterBack : MonoBehaviour
 	void SpawnSoldiers()
 	{
 		Virtual.Instantiate(Soldier, Soldiers[last].position, Soldiers[last].rotation, Where.Local);
+		last = (last + 1) % Soldiers.Length;
 
 		Invoke("SpawnSoldiers", 30);
 	}

@@ -302,6 +302,8 @@ public class Soldier_Main: MonoBehaviour {
 		}
 	}
 
+	[PunRPC]
+
 	private void SpawnBullet(Vector3 pos, Vector3 forward) {
 		if(!InNetwork) {
 			var bullet = (GameObject)Instantiate(Weapon.Bullet, pos, Quaternion.identity);
@@ -310,7 +312,8 @@ public class Soldier_Main: MonoBehaviour {
 
 			bullet.GetComponent<Rigidbody>().AddForce(forward * 100 * Weapon.Force);
 		}
-		else {
+		// A remote copy only plays the shot: the owner's networked bullet already reaches every client.
+		else if(isMine) {
 			var bullet = (GameObject)PhotonNetwork.Instantiate(Weapon.Bullet.name, pos, Quaternion.identity, 0);
 
 
@@ -336,8 +339,8 @@ public class Soldier_Main: MonoBehaviour {
 			if(AI_Target == Soldier_AI.Patrul) {
 				if(State_Target == Soldier_State.Go) {
 					// Arrival means the end of the current path lies within StopDistance of
-					// HitPosition.
-					float Dist = Vector3.Distance(Agent.path.corners[Agent.path.corners.Length - 1], HitPosition.position);
+					// HitPosition. With no path yet the soldier has not arrived.
+					float Dist = Agent.path.corners.Length > 0 ? Vector3.Distance(Agent.path.corners[Agent.path.corners.Length - 1], HitPosition.position) : Mathf.Infinity;
 
 					if(Dist <= StopDistance) {
 						// Waits 5 s at the waypoint. Checks run 3 s later and then every 1 s, so
@@ -479,9 +482,12 @@ public class Soldier_Main: MonoBehaviour {
 
 								Transform trRandom = WaypointManager.RandomCasts[Random.Range(0, WaypointManager.RandomCasts.Length)];
 
-								Physics.Raycast(trRandom.position, trRandom.forward, out hit, 10f);
+								// With no ground under the cast the soldier stays where it is.
+								RandomPos = Physics.Raycast(trRandom.position, trRandom.forward, out hit, 10f) ? hit.point : tr.position;
+
+								LastDist = Mathf.Infinity;
 								
-								Agent.destination = hit.point;
+								Agent.destination = RandomPos;
 
 								Agent.Resume();
 							}
@@ -514,8 +520,8 @@ public class Soldier_Main: MonoBehaviour {
 				float Dist = Vector3.Distance(tr.position, Agent.path.corners[Agent.path.corners.Length - 1]);
 
 				// The move ends when the path end is within StopDistance, or when
-				// remainingDistance has not grown by at least 1 since the last tick.
-				if(Dist < StopDistance || Agent.remainingDistance - LastDist < 1f) {
+				// remainingDistance has not shrunk by at least 1 since the last tick.
+				if(Dist < StopDistance || LastDist - Agent.remainingDistance < 1f) {
 					Agent.Stop();
 
 					if(TargetEnemy != null) {

@@ -16,7 +16,7 @@ public class Soldier_Waypoints : MonoBehaviour {
 	void OnDrawGizmos() {
 		if(WayPoints.Length > 0) {
 			for(int i = 0; i < WayPoints.Length; i++) {
-				if(Waypoints.Length - 1 == i) {
+				if(WayPoints.Length - 1 == i) {
 					Gizmos.DrawLine(WayPoints[0], WayPoints[i]);
 				}
 				else {

@@ -114,6 +114,55 @@ public class MissionTests : GameTest
 		Assert.Contains("unlock achievement ACHIEVEMENT_ID_1", Log);
 	}
 
+	// Soldier cases: the view cone, the alert of allies, the random move, helicopter spawn points, a remote copy's shot.
+	[Fact]
+	public void SoldierSeesOnlyAheadAndAlertsAnAllyThirtyAway()
+	{
+		Mission(3.1f);
+		Soldier_Main s = Get<Soldier_Main>("Soldier");
+		Do("Player position 100,0,150", "wait 8");
+		Assert.Equal(Soldier_AI.Patrul, s.AI_Target);
+		// The soldier walks +x to WP1 (110,170); the ally faces +z, away from the player.
+		GameObject ally = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Soldier"), new Vector3(110, 0, 200), Quaternion.identity);
+		Do("Player position 135,0,170", "wait 4");
+		Assert.Equal(Soldier_AI.Attack, s.AI_Target);
+		Assert.Equal(Soldier_AI.Attack, ally.GetComponent<Soldier_Main>().AI_Target);
+	}
+
+	[Fact]
+	public void SoldierTooCloseToFireMovesToTheGroundUnderItsCast()
+	{
+		Mission(3.1f);
+		Soldier_Main s = Get<Soldier_Main>("Soldier");
+		// On its head, too close to fire: the soldier moves to the ground under its cast (105,0,165).
+		Do("Player position 100,2,170.3");
+		s.SetEnemy(Obj("Player").transform);
+		Until(() => s.AI_Target == Soldier_AI.ChangePos, 5);
+		Until(() => s.AI_Target != Soldier_AI.ChangePos, 5);
+		Assert.True(Vector3.Distance(new Vector3(105, 0, 165), s.transform.position) < 2.5f);
+	}
+
+	[Fact]
+	public void HelicopterWavesTakeTheSpawnPointsInTurn()
+	{
+		Mission(3.1f);
+		HelicopterBack h = Get<HelicopterBack>("HelicopterMission");
+		Transform second = new GameObject("Drop2").transform;
+		second.position = new Vector3(150, 0, 100);
+		h.Soldiers = new[] { h.Soldiers[0], second };
+		Do("HelicopterMission ActivateMission", "wait 30.1");
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<Soldier_Main>(), x => x.transform.position == second.position);
+	}
+
+	[Fact]
+	public void RemoteSoldiersShotPlaysWithoutASecondBullet()
+	{
+		Do("Menu ChangeMenu Multiplayer", "MultiPlayer GO CreateServer", "NetworkManager Username Ann", "NetworkManager ServerName Soldier7", "NetworkManager StartServer", "wait 3");
+		Do("remote join Bob", "remote spawn Bob Soldier 0,0,30", "wait 0.5", "remote rpc Soldier(Clone) SpawnBullet 0,1.5,30 0,0,-1");
+		Assert.True(Get<AudioSource>("Soldier(Clone)").isPlaying);
+		Assert.Null(Obj("SoldierBullet(Clone)"));
+	}
+
 	[Fact]
 	public void Job29_ZombieChasesBitesGivesUpAndDies()
 	{
