@@ -303,7 +303,6 @@ public class Soldier_Main: MonoBehaviour {
 	}
 
 	[PunRPC]
-
 	private void SpawnBullet(Vector3 pos, Vector3 forward) {
 		if(!InNetwork) {
 			var bullet = (GameObject)Instantiate(Weapon.Bullet, pos, Quaternion.identity);
