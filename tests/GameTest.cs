@@ -47,6 +47,14 @@ public abstract class GameTest : IDisposable
 		Do("Menu ChangeMenu Singleplayer", "wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
+	// Hosts a room from the create page and waits for the map, the player and its name.
+	protected void HostRoom(string user, string server, params string[] settings)
+	{
+		Do("Menu ChangeMenu Multiplayer", "MultiPlayer GO CreateServer", "NetworkManager Username " + user, "NetworkManager ServerName " + server);
+		Do(settings);
+		Do("NetworkManager StartServer", "wait 3");
+	}
+
 	protected string Log
 	{
 		get { return output.ToString(); }

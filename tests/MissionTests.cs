@@ -157,7 +157,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void RemoteSoldiersShotPlaysWithoutASecondBullet()
 	{
-		Do("Menu ChangeMenu Multiplayer", "MultiPlayer GO CreateServer", "NetworkManager Username Ann", "NetworkManager ServerName Soldier7", "NetworkManager StartServer", "wait 3");
+		HostRoom("Ann", "Soldier7");
 		Do("remote join Bob", "remote spawn Bob Soldier 0,0,30", "wait 0.5", "remote rpc Soldier(Clone) SpawnBullet 0,1.5,30 0,0,-1");
 		Assert.True(Get<AudioSource>("Soldier(Clone)").isPlaying);
 		Assert.Null(Obj("SoldierBullet(Clone)"));

@@ -7,14 +7,6 @@ using Xunit;
 
 public class MultiplayerTests : GameTest
 {
-	// Hosts a room from the create page and waits for the map, the player and its name.
-	void HostRoom(string user, string server, params string[] settings)
-	{
-		Do("Menu ChangeMenu Multiplayer", "MultiPlayer GO CreateServer", "NetworkManager Username " + user, "NetworkManager ServerName " + server);
-		Do(settings);
-		Do("NetworkManager StartServer", "wait 3");
-	}
-
 	// Hosts a room, then goes back to the menu, whose list refreshes.
 	void HostAndLeave(string server, params string[] settings)
 	{

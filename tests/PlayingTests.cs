@@ -207,16 +207,22 @@ public class PlayingTests : GameTest
 		Assert.Equal(80, Get<MainHealth>("Player").Health);
 	}
 
-	[Fact]
-	public void Job21_AmmoPickupTakesWhatFits()
+	// The AK's reserve (105 of 120) takes what fits from a dropped 30-round item, which keeps the rest.
+	void PickupTakesWhatFits(Weapons weapons)
 	{
-		Mission(8);
-		WeaponClass ak = W.GetWeapon("AK");
+		WeaponClass ak = weapons.GetWeapon("AK");
 		ak.AmmoHas = 105;
 		ItemInfer item = Drop(101, "AK");
 		Do("wait 3.1");
 		Assert.Equal(120, ak.AmmoHas);
 		Assert.Equal(15, item.Ammo);
+	}
+
+	[Fact]
+	public void Job21_AmmoPickupTakesWhatFits()
+	{
+		Mission(8);
+		PickupTakesWhatFits(W);
 	}
 
 	// A small item is emptied; one too far (over 2 m) or of a weapon not held is left alone.
@@ -241,13 +247,9 @@ public class PlayingTests : GameTest
 	[Fact]
 	public void Job21_PickupInRoomReducesItem()
 	{
-		Do("Menu ChangeMenu Multiplayer", "MultiPlayer GO CreateServer", "NetworkManager Username Ann", "NetworkManager ServerName R21", "NetworkManager StartServer", "wait 3", "Player(Clone) position 100,0,100");
-		WeaponClass ak = Get<Weapons>("Player(Clone)").GetWeapon("AK");
-		ak.AmmoHas = 105;
-		ItemInfer item = Drop(101, "AK");
-		Do("wait 3.1");
-		Assert.Equal(120, ak.AmmoHas);
-		Assert.Equal(15, item.Ammo);
+		HostRoom("Ann", "R21");
+		Do("Player(Clone) position 100,0,100");
+		PickupTakesWhatFits(Get<Weapons>("Player(Clone)"));
 	}
 
 	// Added ammo fills the magazine up to its size (30), the rest goes to the reserve.
