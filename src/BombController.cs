@@ -38,22 +38,22 @@ public class BombController : MonoBehaviour {
 	void Update () {
 		if (!Explosed) {
 			if (!StartExplosion && !Explosed) {
-				var m = 0;
-				foreach (var c in Bombs) {
-					if (c.Armed) {
-						if (c.Armed != c.LastArmed) {
-							c.Bomb[0].SetActive(false);
-							c.Bomb[1].SetActive(true);
+				var armedCount = 0;
+				foreach (var bomb in Bombs) {
+					if (bomb.Armed) {
+						if (bomb.Armed != bomb.LastArmed) {
+							bomb.Bomb[0].SetActive(false);
+							bomb.Bomb[1].SetActive(true);
 						}
-						m++;
-					}else if (c.Armed != c.LastArmed) {
-						c.Bomb[0].SetActive(true);
-						c.Bomb[1].SetActive(false);
+						armedCount++;
+					}else if (bomb.Armed != bomb.LastArmed) {
+						bomb.Bomb[0].SetActive(true);
+						bomb.Bomb[1].SetActive(false);
 					}
 					
-					c.LastArmed = c.Armed;
+					bomb.LastArmed = bomb.Armed;
 				}
-				if (m == Bombs.Length) {
+				if (armedCount == Bombs.Length) {
 					Virtual.Weapons.ReadyExplosion(Timer);
 					StartExplosion = true;
 					Invoke ("explosion", Timer);

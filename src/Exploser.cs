@@ -24,34 +24,34 @@ public class Exploser : MonoBehaviour {
         Explosed = true;
         Virtual.Instantiate(Explosion, ExplosionPoint.position, Quaternion.identity, Where.Local);
         Collider[] Hits = Physics.OverlapSphere(transform.position, Radius);
-        MainHealth Hit;
-        DamageRegion R;
-        ToAI I;
+        MainHealth health;
+        DamageRegion region;
+        ToAI ai;
         foreach (Collider item in Hits)
         {
-            Hit = item.GetComponent<MainHealth>();
-            if (Hit)
+            health = item.GetComponent<MainHealth>();
+            if (health)
             {
                 if (!Virtual.inNetwork)
                 {
-                    Hit.ApplyDamage(DMG, false);
+                    health.ApplyDamage(DMG, false);
                 }
                 else
                 {
-                    Hit.View.RPC("ApplyDamage", PhotonTargets.All, DMG, false);
+                    health.View.RPC("ApplyDamage", PhotonTargets.All, DMG, false);
                 }
                 continue;
             }
-            R = item.GetComponent<DamageRegion>();
-            if (R)
+            region = item.GetComponent<DamageRegion>();
+            if (region)
             {
-                R.ApplyDamage(DMG);
+                region.ApplyDamage(DMG);
                 continue;
             }
-            I = item.GetComponent<ToAI>();
-            if (I)
+            ai = item.GetComponent<ToAI>();
+            if (ai)
             {
-                I.ApplyDamage(DMG);
+                ai.ApplyDamage(DMG);
             }
         }
         if (Explosiontype == ExplosionType.Disable)

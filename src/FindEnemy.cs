@@ -13,11 +13,11 @@ public class FindEnemy : MonoBehaviour {
     Transform enemy;
     Transform myTransform;
     Collider[] hitColliders;
-    float find;
+    float scanInterval;
     void Start()
     {
         
-        find = Random.Range(2f, 3f);
+        scanInterval = Random.Range(2f, 3f);
         myTransform = transform;
         EnemyTag = AIMain.EnemyTag;
         AutoUpdate();
@@ -55,12 +55,11 @@ public class FindEnemy : MonoBehaviour {
         {
             Destroy(this);
         }
-        Invoke("AutoUpdate", find);
+        Invoke("AutoUpdate", scanInterval);
     }
     void SetEnemy(Transform enemy)
     {
         AIMain.SetEnemy(enemy);
-        return;
     }
 
     void OnDrawGizmos()

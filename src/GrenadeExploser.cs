@@ -38,7 +38,7 @@ public class GrenadeExploser : MonoBehaviour {
 				Collider[] cols = Physics.OverlapSphere (tr.position, Radius, Layers);
 
 				MainHealth H = null;
-				DamageRegion DS = null;
+				DamageRegion region = null;
 				ToAI AI = null;
 
 				// Each collider takes damage at most once, checked in order: MainHealth,
@@ -46,7 +46,7 @@ public class GrenadeExploser : MonoBehaviour {
 				// collider.
 				foreach (Collider col2 in cols) {
 					H = col2.GetComponent<MainHealth>();
-					DS = col2.GetComponent<DamageRegion>();
+					region = col2.GetComponent<DamageRegion>();
 					AI = col2.GetComponent<ToAI>();
 
 					if(H) {
@@ -58,8 +58,8 @@ public class GrenadeExploser : MonoBehaviour {
 							H.View.RPC("MPApplyDamage", PhotonTargets.All, DMG, false, View.owner, WeaponName);
 						}
 					}
-					else if(DS) {
-						DS.ApplyDamage(DMG);
+					else if(region) {
+						region.ApplyDamage(DMG);
 					}
 					else if(AI) {
 						AI.ApplyDamage(DMG);

@@ -6,7 +6,7 @@ public class HelicopterBack : MonoBehaviour
 	public Animator HelicopterAnim;
 	public GameObject Soldier;
 	public Transform[] Soldiers;
-	int last = 0;
+	int nextSpawnPoint = 0;
 
 	void Start () 
 	{
@@ -23,8 +23,8 @@ public class HelicopterBack : MonoBehaviour
 
 	void SpawnSoldiers()
 	{
-		Virtual.Instantiate(Soldier, Soldiers[last].position, Soldiers[last].rotation, Where.Local);
-		last = (last + 1) % Soldiers.Length;
+		Virtual.Instantiate(Soldier, Soldiers[nextSpawnPoint].position, Soldiers[nextSpawnPoint].rotation, Where.Local);
+		nextSpawnPoint = (nextSpawnPoint + 1) % Soldiers.Length;
 
 		Invoke("SpawnSoldiers", 30);
 	}

@@ -21,12 +21,12 @@ public class RandomTex : MonoBehaviour
         }
     }
     [PunRPC]
-    public void SyncTexture(int RandomT)
+    public void SyncTexture(int index)
     {
-        Render1.material.mainTexture = Texture1[RandomT];
+        Render1.material.mainTexture = Texture1[index];
         if (Render2 != null)
         {
-            Render2.material.mainTexture = Texture2[RandomT];
+            Render2.material.mainTexture = Texture2[index];
         }
     }
 }

@@ -82,7 +82,7 @@ public class Soldier_Main: MonoBehaviour {
 
 	private Vector3 RandomPos;
 
-	private float LastRandom;
+	private float NextRandomTime;
 
 	private float IdleTime;
 
@@ -94,7 +94,7 @@ public class Soldier_Main: MonoBehaviour {
 
 	public AudioSource Audio;
 
-	private Vector3 enemy;
+	private Vector3 enemyPos;
 
 	private Vector3 myPos;
 
@@ -106,7 +106,7 @@ public class Soldier_Main: MonoBehaviour {
 
 		// Waypoint transforms become plain positions only where the AI runs. Patrol reads
 		// WaypointManager.WayPoints, not the transforms.
-		if( ( Virtual.inNetwork && View.isMine ) || !InNetwork ) {
+		if( ( InNetwork && View.isMine ) || !InNetwork ) {
 			var tempList = new System.Collections.Generic.List<Vector3>(0);
 			foreach (Transform ts in WaypointManager.Waypoints) {
 				tempList.Add(ts.position);
@@ -238,7 +238,7 @@ public class Soldier_Main: MonoBehaviour {
 	/// ahead costs roughly 100 health.
 	/// </summary>
 	void AutoSync() {
-		if(FireNaw && LastFire < Time.timeSinceLevelLoad) {
+		if(FireNaw && BurnEndTime < Time.timeSinceLevelLoad) {
 			FireNaw = false;
 		}
 		else if(FireNaw) {
@@ -267,9 +267,9 @@ public class Soldier_Main: MonoBehaviour {
 
 	[PunRPC]
 
-	void SyncWalk(Vector2 pos) {
-		animator.SetFloat("Vertical", pos.y);
-		animator.SetFloat("Horizontal", pos.x);
+	void SyncWalk(Vector2 walk) {
+		animator.SetFloat("Vertical", walk.y);
+		animator.SetFloat("Horizontal", walk.x);
 	}
 
 	Color c;
@@ -277,7 +277,7 @@ public class Soldier_Main: MonoBehaviour {
 	public LayerMask Mask;
 	public Transform HitPosition;
 
-	private float LastFire;
+	private float BurnEndTime;
 
 	private bool Dead;
 
@@ -285,12 +285,12 @@ public class Soldier_Main: MonoBehaviour {
 		if(!Dead) {
 			if(TargetEnemy != null) {
 				if(AI_Target == Soldier_AI.Attack) {
-					enemy = TargetEnemy.position;
+					enemyPos = TargetEnemy.position;
 					myPos = tr.position;
 					
 					// Turns only around the vertical axis and keeps the current x and z tilt.
 					// Speed depends on frame time.
-					Vector3 tempView = Quaternion.Lerp(tr.rotation, Quaternion.LookRotation(enemy - myPos), 15f * Time.deltaTime).eulerAngles;
+					Vector3 tempView = Quaternion.Lerp(tr.rotation, Quaternion.LookRotation(enemyPos - myPos), 15f * Time.deltaTime).eulerAngles;
 					Vector3 tempMine = tr.eulerAngles;
 					
 					tr.rotation = Quaternion.Euler(tempMine.x, tempView.y, tempMine.z);
@@ -307,16 +307,16 @@ public class Soldier_Main: MonoBehaviour {
 		if(!InNetwork) {
 			var bullet = (GameObject)Instantiate(Weapon.Bullet, pos, Quaternion.identity);
 
-			bullet.transform.LookAt(enemy);
+			bullet.transform.LookAt(enemyPos);
 
 			bullet.GetComponent<Rigidbody>().AddForce(forward * 100 * Weapon.Force);
 		}
 		// A remote copy only plays the shot: the owner's networked bullet already reaches every client.
 		else if(isMine) {
-			var bullet = (GameObject)PhotonNetwork.Instantiate(Weapon.Bullet.name, pos, Quaternion.identity, 0);
+			var bullet = PhotonNetwork.Instantiate(Weapon.Bullet.name, pos, Quaternion.identity, 0);
 
 
-			bullet.transform.LookAt(enemy);
+			bullet.transform.LookAt(enemyPos);
 
 			bullet.GetComponent<Rigidbody>().AddForce(forward * 100 * Weapon.Force);
 		}
@@ -394,10 +394,10 @@ public class Soldier_Main: MonoBehaviour {
 			}
 
 			else if(AI_Target == Soldier_AI.Attack) {
-				enemy = TargetEnemy.position;
+				enemyPos = TargetEnemy.position;
 				myPos = HitPosition.position;
 				
-				float dist = Vector3.Distance(enemy, myPos);
+				float dist = Vector3.Distance(enemyPos, myPos);
 
 				if(Weapon.AmmoIn > 0) {
 					RaycastHit hit;
@@ -406,10 +406,10 @@ public class Soldier_Main: MonoBehaviour {
 
 					bool fired = false;
 
-					if(Physics.Linecast(HitPosition.position, enemy, out hit, Mask)) {
+					if(Physics.Linecast(HitPosition.position, enemyPos, out hit, Mask)) {
 						needfire = true;
 					}
-					else if(!needfire) {
+					else {
 						needfire = true;
 					}
 
@@ -438,10 +438,10 @@ public class Soldier_Main: MonoBehaviour {
 								bullet = (GameObject)Instantiate(Weapon.Bullet, Weapon.BulletSpawnPos.position, Quaternion.identity);
 							}
 							else {
-								bullet = (GameObject)PhotonNetwork.Instantiate(Weapon.Bullet.name, Weapon.BulletSpawnPos.position, Quaternion.identity, 0);
+								bullet = PhotonNetwork.Instantiate(Weapon.Bullet.name, Weapon.BulletSpawnPos.position, Quaternion.identity, 0);
 							}
 
-							bullet.transform.LookAt(enemy);
+							bullet.transform.LookAt(enemyPos);
 									
 							bullet.GetComponent<Rigidbody>().AddForce(bullet.transform.forward * 100 * Weapon.Force);
 
@@ -465,12 +465,12 @@ public class Soldier_Main: MonoBehaviour {
 							StartCoroutine("StopFire");
 						}
 						
-						Agent.destination = enemy;
+						Agent.destination = enemyPos;
 						
 						Agent.Resume();
 					}
 					else {
-						if(!fired && LastRandom < Time.time) {
+						if(!fired && NextRandomTime < Time.time) {
 							// 999 of 2000 values are positive, so the chance to move is just under
 							// half. It is tried only on ticks with no shot and after the
 							// RandomTime cooldown.
@@ -531,7 +531,7 @@ public class Soldier_Main: MonoBehaviour {
 					}
 				
 					// Blocks another random move for RandomTime seconds, 10 by default.
-					LastRandom = Time.time + RandomTime;
+					NextRandomTime = Time.time + RandomTime;
 				}
 				else {
 					LastDist = Agent.remainingDistance;
@@ -586,7 +586,7 @@ public class Soldier_Main: MonoBehaviour {
 		
 		if(flamethrower) {
 			// Each flamethrower hit resets the burn to 20 s from now.
-			LastFire = Time.timeSinceLevelLoad + 20f;
+			BurnEndTime = Time.timeSinceLevelLoad + 20f;
 			
 			FireNaw = true;
 		}
@@ -639,7 +639,7 @@ public class Soldier_Main: MonoBehaviour {
 			ragdoll.GetComponentInChildren<RandomTex>().SyncTexture(Texture.RandomT);
 		}
 		else {
-			ragdoll = (GameObject)PhotonNetwork.Instantiate(Ragdoll.name, tr.position, tr.rotation, 0);
+			ragdoll = PhotonNetwork.Instantiate(Ragdoll.name, tr.position, tr.rotation, 0);
 			ragdoll.GetComponentInChildren<RandomTex>().GetComponent<PhotonView>().RPC("SyncTexture", PhotonTargets.All, Texture.RandomT);
 		}
 		

@@ -15,7 +15,7 @@ public class TrutterControl : MonoBehaviour {
     RaycastHit hit;
     public float Health;
     public bool Death = false;
-    float time = 0;
+    float nextFireTime = 0;
     public int MyId;
     public AudioSource PlayHere;
     public AudioClip FireClip;
@@ -36,16 +36,16 @@ public class TrutterControl : MonoBehaviour {
             PlayerPosition = MyPlayer.position;
             XRotator.LookAt(new Vector3(PlayerPosition.x, MyPosition.y, PlayerPosition.z));
             YRotator.LookAt(new Vector3(MyPosition.x, (PlayerPosition.y) - Mathf.Sqrt((DistanceNaw)), MyPosition.z));
-            if (time < Time.timeSinceLevelLoad)
+            if (nextFireTime < Time.timeSinceLevelLoad)
             {
                 if (Physics.Linecast(LineFromHere.position, PlayerPosition, out hit))
                 {
                     if (hit.collider.tag == "PlayerHead" || hit.collider.tag == "Player")
                     {
-                        GameObject t = (GameObject)Instantiate(MyBullet, FirePoint.position, FirePoint.rotation);
+                        GameObject bullet = (GameObject)Instantiate(MyBullet, FirePoint.position, FirePoint.rotation);
                         PlayHere.PlayOneShot(FireClip);
-                        t.GetComponent<Rigidbody>().AddForce(FirePoint.forward * BulletForce * 50);
-                        time = Time.timeSinceLevelLoad + 0.5f;
+                        bullet.GetComponent<Rigidbody>().AddForce(FirePoint.forward * BulletForce * 50);
+                        nextFireTime = Time.timeSinceLevelLoad + 0.5f;
                     }
                 }
             }

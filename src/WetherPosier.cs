@@ -4,7 +4,6 @@ public class WetherPosier : MonoBehaviour
 {
 	Transform tr;
 	Transform Player;
-	Vector3 pos;
 
 	void Start () 
 	{
@@ -15,8 +14,7 @@ public class WetherPosier : MonoBehaviour
 	{
 		if (Player != null)
 		{
-			pos = Player.position;
-			tr.position = pos;
+			tr.position = Player.position;
 		}
 		else if (Virtual.Player)
 		{

@@ -34,7 +34,7 @@ namespace WalkAI
         GameObject[] MyEnemys;
         Transform myTransform;
         Vector3[] wayPoints;
-        float lastAttack;
+        float nextAttackTime;
         int lastWayPoint;
         public Animator anim;
         float nawWait;
@@ -78,16 +78,15 @@ namespace WalkAI
                     }
                 }
                 agent.speed = Speed;
-                Vector3 vv = Vector3.down;
                 List<Vector3> wp = new List<Vector3>(0);
                 foreach (GameObject go in GetComponentInChildren<WaypointManager>().waypointList)
                 {
-                    Vector3 tv = go.transform.position;
-                    tv.y += 10;
-                    tv.x += UnityEngine.Random.Range(-10, 10);
-                    tv.z += UnityEngine.Random.Range(-10, 10);
+                    Vector3 rayStart = go.transform.position;
+                    rayStart.y += 10;
+                    rayStart.x += UnityEngine.Random.Range(-10, 10);
+                    rayStart.z += UnityEngine.Random.Range(-10, 10);
                     RaycastHit hit;
-                    if (Physics.Raycast(tv, vv, out hit, 20f))
+                    if (Physics.Raycast(rayStart, Vector3.down, out hit, 20f))
                     {
                         wp.Add(hit.point);
                         go.transform.position = hit.point;
@@ -103,7 +102,7 @@ namespace WalkAI
         }
         void AutoSync()
         {
-            if(FireNaw && LastFire<Time.timeSinceLevelLoad)
+            if(FireNaw && BurnEndTime<Time.timeSinceLevelLoad)
             {
                 FireNaw = false;
             }
@@ -134,8 +133,7 @@ namespace WalkAI
                 if (!Dead)
                 {
                     Invoke("ChangeState", GetEnemyTime);
-                    Transform enn = curEnemy;
-                    if (enn == null || (AiState == AIState.GoTo && Distance(curEnemy.position - myTransform.position) > MaxGo))
+                    if (curEnemy == null || (AiState == AIState.GoTo && Distance(curEnemy.position - myTransform.position) > MaxGo))
                     {
                         AiState = AIState.Patrol;
                     }
@@ -182,10 +180,7 @@ namespace WalkAI
                 {
                     if(lastStop != stops)
                     {
-                        if (stops)
-                        {
-                        }
-                        else
+                        if (!stops)
                         {
                             agent.Resume();
                         }
@@ -198,8 +193,7 @@ namespace WalkAI
                     {
                         curWp = wayPoints[lastWayPoint];
                         wayDist = Distance(myTransform.position - curWp);
-                        float dist = wayDist;
-                        if (dist < StopDistance)
+                        if (wayDist < StopDistance)
                         {
                             lastWayPoint++;
                             if (lastWayPoint == wayPoints.Length)
@@ -272,7 +266,7 @@ namespace WalkAI
                         if (enemyDist < StopDistance)
                         {
                             stops = true;
-                            if (lastAttack < time)
+                            if (nextAttackTime < time)
                             {
                                 Attack();
                             }
@@ -412,7 +406,7 @@ namespace WalkAI
         {
             if (!InNetwork || (View.isMine && InNetwork))
             {
-                lastAttack = Time.timeSinceLevelLoad + AttackRange;
+                nextAttackTime = Time.timeSinceLevelLoad + AttackRange;
                 if (AttackSound && AttackClips.Length > 0)
                 {
                     AttackSound.PlayOneShot(AttackClips[UnityEngine.Random.Range(0, AttackClips.Length)]);
@@ -444,7 +438,7 @@ namespace WalkAI
                 }
             }
         }
-        float LastFire;
+        float BurnEndTime;
         [PunRPC]
         public void ApplyDamage(float dmg, bool head,bool flamethrower)
         {
@@ -473,7 +467,7 @@ namespace WalkAI
             }
             if (flamethrower)
             {
-                LastFire = Time.timeSinceLevelLoad + 20;
+                BurnEndTime = Time.timeSinceLevelLoad + 20;
                 FireNaw = true;
             }
         }
