@@ -90,12 +90,12 @@ public class Bullet : MonoBehaviour {
 		return Default;
 	}
 
-	GameObject GetObjectByTextureName (Texture Name) {
-		if (Name != null) {
-		string newName = Name.name;
+	GameObject GetObjectByTextureName (Texture texture) {
+		if (texture != null) {
+		string textureName = texture.name;
 		foreach (var b in HitBase) {
 			foreach (var tex in b.HitTextures) {
-				if (tex.name == newName) {
+				if (tex.name == textureName) {
 					return b.Spawn[UnityEngine.Random.Range(0, b.Spawn.Length)];
 				}
 			}

@@ -66,7 +66,7 @@ public class Flamethrower : MonoBehaviour
     void NoUpdate()
     {
         NawNoUpdate = true;
-        Weapons.AmmoInfo.text = string.Empty+MyInfo.AmmoIn+"/"+MyInfo.AmmoHas;
+        Weapons.AmmoInfo.text = MyInfo.AmmoIn+"/"+MyInfo.AmmoHas;
 		if (Mobile.GetKey(KeyCode.Mouse0) && MyInfo.AmmoIn > 0)
 		{
 			Source.PlayOneShot(Fire);
@@ -79,17 +79,16 @@ public class Flamethrower : MonoBehaviour
 				}
 			}
 			FirstPerson.SetBool("Fire",true);
-			Collider[] cols = new Collider[0];
 			// OverlapBox takes FirstBox as half extents, while the gizmo below draws it as full
 			// size.
-			cols = Physics.OverlapBox(FirePointFirst.position,FirstBox,FirePointFirst.rotation,Layers);
+			Collider[] cols = Physics.OverlapBox(FirePointFirst.position,FirstBox,FirePointFirst.rotation,Layers);
 			MainHealth health = null;
-			ToAI ToAI = null;
+			ToAI toai = null;
 			DamageRegion dr = null;
 			foreach (Collider c in cols)
 			{
 				health = c.GetComponent<MainHealth>();
-				ToAI = c.GetComponent<ToAI>();
+				toai = c.GetComponent<ToAI>();
 				dr = c.GetComponent<DamageRegion>();
 				bool Playered = false; 
 				if (dr)
@@ -109,9 +108,9 @@ public class Flamethrower : MonoBehaviour
 					}
 					Playered = true;
 				}
-				else if (ToAI)
+				else if (toai)
 				{
-					ToAI.FlamethrowerDMG(DMG);
+					toai.FlamethrowerDMG(DMG);
 					Playered = true;
 				}
 				if (Playered)

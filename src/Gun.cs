@@ -94,10 +94,10 @@ public class Gun : MonoBehaviour
 
 
 		if (MyInfo.NeedReloading) {
-			Weapons.AmmoInfo.text = string.Empty + MyInfo.AmmoIn + "/" + MyInfo.AmmoHas;
+			Weapons.AmmoInfo.text = MyInfo.AmmoIn + "/" + MyInfo.AmmoHas;
 
 		} else {
-			Weapons.AmmoInfo.text = (string.Empty + MyInfo.AmmoHas);
+			Weapons.AmmoInfo.text = MyInfo.AmmoHas.ToString();
 		}
 		if (FireNaw) {
 			if (EndFire < Time.time) {

@@ -121,14 +121,14 @@ public class Weapons: MonoBehaviour
 		Hited.enabled = false;
 	}
     /// <summary>
-    /// A positive id steps forward and a negative id steps back, both wrapping round. Zero keeps
+    /// A positive step goes forward and a negative step goes back, both wrapping round. Zero keeps
     /// the index and re-applies the same weapon. Example with 3 weapons: stepping back from 0 gives
     /// 2.
     /// </summary>
-    public void ChangeWeapon(int id)
+    public void ChangeWeapon(int step)
     {
         NawEditWeapon = true;       
-        if (id > 0)
+        if (step > 0)
         {
             if (curWeaponId < WeaponHas.Length - 1)
             {
@@ -139,7 +139,7 @@ public class Weapons: MonoBehaviour
                 curWeaponId = 0;
             }
         }
-        else if (id < 0)
+        else if (step < 0)
         {
             if (curWeaponId > 0)
             {
@@ -181,7 +181,7 @@ public class Weapons: MonoBehaviour
 			Character.SetBool("Axe", false);
 			Character.SetBool("Grenade", false);
 		}
-		else if ((int)CurWeaponBase.Type == 0)
+		else if (CurWeaponBase.Type == WeaponType.Axe)
 		{
 			Character.SetBool("Weapon", false);
 			Character.SetBool("Axe", true);
@@ -217,7 +217,7 @@ public class Weapons: MonoBehaviour
 				Character.SetBool("Axe", false);
 				Character.SetBool("Grenade", false);
 			}
-			else if ((int)WeaponBase[id].Type ==0)
+			else if (WeaponBase[id].Type == WeaponType.Axe)
 			{
 				Character.SetBool("Weapon", false);
 				Character.SetBool("Axe", true);
@@ -319,7 +319,7 @@ public class Weapons: MonoBehaviour
 		}
 		WeaponClass curWep = WeaponBase[id];
 		curWep.AllThird.SetActive(true);
-		if ((int)curWep.Type == 0)
+		if (curWep.Type == WeaponType.Axe)
 		{
 			Character.SetBool("Axe",true);
 			Character.SetBool("Weapon",false);

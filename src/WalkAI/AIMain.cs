@@ -186,7 +186,7 @@ namespace WalkAI
                         }
                         lastStop = stops;
                     }
-                    Model.localPosition = new Vector3(0,0,0);
+                    Model.localPosition = Vector3.zero;
                     Model.localRotation = Quaternion.identity;
                     time = Time.timeSinceLevelLoad;
                     if (AiState == AIState.Patrol)
