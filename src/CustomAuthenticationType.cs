@@ -10,10 +10,10 @@ public enum CustomAuthenticationType : byte
     Custom = 0,
 
     /// <summary>Authenticates users by their Steam Account. Set Steam's user ID via SetAuthValues.userId.</summary>
-    Steam = (byte)1,
+    Steam = 1,
 
     /// <summary>Authenticates users by their Facebook Account. Set Facebook's tokens via SetAuthValues.Token or.AccessToken.</summary>
-    Facebook = (byte)2,
+    Facebook = 2,
 
     /// <summary>Disables custom authentification. Same as not providing any AuthenticationValues for connection.</summary>
     None = byte.MaxValue

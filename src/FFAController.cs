@@ -16,7 +16,6 @@ public class FFAController : MonoBehaviour
 	public Text Source;
 	public GameObject AllReady;
 	public Transform ChildHere;
-	Vector3 one = Vector3.one; 
 	public float EndTime;
 	public PhotonView View;
 	public Text ShowTime;
@@ -114,7 +113,7 @@ public class FFAController : MonoBehaviour
 		if (Virtual.GameControl && Virtual.GameControl.curMenu == GameMenu.GameMode)
 		{
 			All.SetActive(true);
-			int Now = 0;
+			int row = 0;
 			foreach (var O in Spawned)
 			{
 				Destroy(O);
@@ -147,25 +146,24 @@ public class FFAController : MonoBehaviour
 				object s;
 				if (P.customProperties.TryGetValue("Kill", out s))
 				{
-					Kills.text = string.Empty + (int)s;
+					Kills.text = "" + (int)s;
 					P.customProperties.TryGetValue("Dead", out s);
-					Deaths.text = string.Empty + (int)s;
+					Deaths.text = "" + (int)s;
 				}
-				Username.text = P.name;
-				Source.text = string.Empty + P.GetScore();
+				Source.text = "" + P.GetScore();
 
-				GameObject A = Instantiate(AllReady);
-				Spawned.Add(A);
-				var tr = A.transform;
+				GameObject entry = Instantiate(AllReady);
+				Spawned.Add(entry);
+				var tr = entry.transform;
 				tr.SetParent(ChildHere);
-				tr.localScale = one;
+				tr.localScale = Vector3.one;
 				tr.rotation = ChildHere.rotation;
-				tr.rectTransform().anchoredPosition = new Vector2(0,-43 + (Now*-56));
-				Now++;
+				tr.rectTransform().anchoredPosition = new Vector2(0,-43 + (row*-56));
+				row++;
 			}
-			var dd = ChildHere.rectTransform().sizeDelta;
-			dd.y = 57 * PhotonNetwork.playerList.Length;
-			ChildHere.rectTransform().sizeDelta = dd;
+			var size = ChildHere.rectTransform().sizeDelta;
+			size.y = 57 * PhotonNetwork.playerList.Length;
+			ChildHere.rectTransform().sizeDelta = size;
 		}
 		else
 		{

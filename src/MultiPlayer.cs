@@ -8,7 +8,7 @@ public class MultiPlayer : MonoBehaviour
 	public MPPage[] Pages;
 	public Text TryConnect;
 	public Translator TTryConnect;
-	RoomInfo dConnect;
+	RoomInfo pendingRoom;
 	public GameObject wrongPassword;
 	string Password;
 	public Toggle UsePassword;
@@ -60,7 +60,7 @@ public class MultiPlayer : MonoBehaviour
 		{
 			wrongPassword.SetActive(false);
 			GO(MPMenu.Password.ToString());
-			dConnect = data;
+			pendingRoom = data;
 		}
 	}
 
@@ -68,7 +68,7 @@ public class MultiPlayer : MonoBehaviour
 	{
 		if (Server.Password == Password)
 		{
-			PhotonNetwork.JoinRoom(dConnect.name);
+			PhotonNetwork.JoinRoom(pendingRoom.name);
 		}
 		else
 		{

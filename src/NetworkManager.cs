@@ -70,7 +70,6 @@ public class NetworkManager : Photon.MonoBehaviour
     public InputField UsernameInput;
     Vector3 zero = Vector3.zero;
     public int Version = 1;
-    private Vector3 one = Vector3.one;
     public static bool StayConnected = false;
     GameObject networkPlayer;
 
@@ -102,8 +101,8 @@ public class NetworkManager : Photon.MonoBehaviour
         }
         AutoRefresh();
         Virtual.NetworkManager = this;
-        NetworkManager[] act = FindObjectsOfType<NetworkManager>();
-        foreach (var item in act)
+        NetworkManager[] managers = FindObjectsOfType<NetworkManager>();
+        foreach (var item in managers)
         {
             if (item != this)
             {
@@ -244,13 +243,13 @@ public class NetworkManager : Photon.MonoBehaviour
                         sb.Add(bt.GetComponent<ServerButtonHandler>());
                         Transform tr = bt.transform;
                         tr.SetParent(buttonListHolder);
-                        tr.localScale = one;
+                        tr.localScale = Vector3.one;
                         tr.rotation = buttonListHolder.rotation;
                         tr.rectTransform().anchoredPosition = new Vector2(0, -75 + (rowCount * -54));
                         rowCount++;
                     }
                 }
-                Vector3 Size = buttonListHolder.rectTransform().sizeDelta;
+                Vector2 Size = buttonListHolder.rectTransform().sizeDelta;
                 Size.y = 50 * hostList.Length;
                 buttonListHolder.rectTransform().sizeDelta = Size;
             }
@@ -306,10 +305,10 @@ public class NetworkManager : Photon.MonoBehaviour
     }
     private string GetServerName(ServerInfo server)
     {
-        using (var model = new MemoryStream())
+        using (var stream = new MemoryStream())
         {
-            Serializer.Serialize(model, server);
-            return Convert.ToBase64String(model.ToArray());
+            Serializer.Serialize(stream, server);
+            return Convert.ToBase64String(stream.ToArray());
         }
     }
     void OnLevelWasLoaded()

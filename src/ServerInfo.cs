@@ -28,9 +28,9 @@ public class ServerInfo
     public ServerInfo(string text)
     {
         var bytes = Convert.FromBase64String(text);
-        using (var model = new MemoryStream(bytes))
+        using (var stream = new MemoryStream(bytes))
         {
-            var info = Serializer.Deserialize<ServerInfo>(model);
+            var info = Serializer.Deserialize<ServerInfo>(stream);
             Name = info.Name;
             Password = info.Password;
             password = info.password;
@@ -38,11 +38,11 @@ public class ServerInfo
             GameMode = info.GameMode;
         }
     }
-    public ServerInfo(string Name, string Password, int Map, int Gamemode,bool password)
+    public ServerInfo(string Name, string Password, int Map, int Gamemode,bool passwordProtected)
     {
         this.Name = Name;
         this.Password = Password;
-        this.password = password;
+        this.password = passwordProtected;
         this.Map = Map;
         this.GameMode = Gamemode;
     }

@@ -11,42 +11,42 @@ public class DeadReady
     public Image Weapon;
 }
 public class ShowDead : MonoBehaviour {
-    DeadSyncer Dead;
+    DeadSyncer Syncer;
     public DeadReady[] Ready;
     int Count=0;
     public Color Enemy = Color.red;
     public Color Friend = Color.green;
     public Color Team1;
     public Color Team2;
-    bool e = false;
+    bool online = false;
 
 	// Use this for initialization
 	void Start () {
-        Dead = Virtual.DeadSyncer;
+        Syncer = Virtual.DeadSyncer;
         enabled = Virtual.inNetwork;
         if (!enabled)
         {
             Destroy(this);
-            e = false;
+            online = false;
         }
         else
         {
-            e = true;
+            online = true;
         }
 	}
 	void Update () {
-        if (e)
+        if (online)
         {
-            Count = Dead.Players.Count;
+            Count = Syncer.Players.Count;
             for (int i = 0; i < Ready.Length; i++) Ready[i].All.SetActive(i < Count);
             if (Count > 0)
             {
                 DeadPlayerSync Ds = null;
                 for (int i = 0; i < 3; i++)
                 {
-                    if (Dead.Players.Count > i)
+                    if (Syncer.Players.Count > i)
                     {
-                        Ds = Dead.Players[i];
+                        Ds = Syncer.Players[i];
                         Ready[i].All.SetActive(true);
                         Ready[i].Killer.text = Ds.Killer.name;
                         if (Ds.Killer.isLocal)
