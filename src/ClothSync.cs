@@ -23,7 +23,7 @@ public class ClothSync : MonoBehaviour
             }
             if (View.isMine && Virtual.inNetwork || !Virtual.inNetwork)
             {
-                updateCloth(Cloths);
+                UpdateOwnCloth(Cloths);
             }
         }
         else
@@ -36,14 +36,14 @@ public class ClothSync : MonoBehaviour
         UpdateCloth(Virtual.Save.GarantedSave.Cloths);
         Invoke("NoUpdate", 0.2f);
     }
-    void updateCloth(string[] Cloths)
+    void UpdateOwnCloth(string[] Cloths)
     {
         ThirdOnly.SetActive(false);
         foreach (ClothBase Base in ClothBase)
         {
             Base.Cloth.SetActive(false);
         }
-        bool have = false;
+        bool hairHidden = false;
         foreach (string cloth in Cloths)
         {
             foreach (ClothBase Base in ClothBase)
@@ -57,7 +57,7 @@ public class ClothSync : MonoBehaviour
                             Base.Cloth.SetActive(true);
                             if (Base.CantHair)
                             {
-                                have = true;
+                                hairHidden = true;
                             }
                             break;
                         }
@@ -65,11 +65,11 @@ public class ClothSync : MonoBehaviour
                 }
             }
         }
-        if (!have && Cloths[0] != "None")
+        if (!hairHidden && Cloths[(int)ClothType.HairStyle] != "None")
         {
             foreach (ClothBase Base in ClothBase)
             {
-                if (Base.ClothName == Cloths[0])
+                if (Base.ClothName == Cloths[(int)ClothType.HairStyle])
                 {
                     Base.Cloth.SetActive(true);
                 }
@@ -84,7 +84,7 @@ public class ClothSync : MonoBehaviour
         {
             Base.Cloth.SetActive(false);
         }
-        bool have = false;
+        bool hairHidden = false;
         foreach (string cloth in Cloths)
         {
             foreach (ClothBase Base in ClothBase)
@@ -94,17 +94,17 @@ public class ClothSync : MonoBehaviour
                     Base.Cloth.SetActive(true);
                     if (Base.CantHair)
                     {
-                        have = true;
+                        hairHidden = true;
                     }
                     break;
                 }
             }
         }
-        if (!have && Cloths[0] != "None")
+        if (!hairHidden && Cloths[(int)ClothType.HairStyle] != "None")
         {
             foreach (ClothBase Base in ClothBase)
             {
-                if (Base.ClothName == Cloths[0])
+                if (Base.ClothName == Cloths[(int)ClothType.HairStyle])
                 {
                     Base.Cloth.SetActive(true);
                 }

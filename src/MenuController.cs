@@ -56,7 +56,7 @@ public class MenuController : MonoBehaviour
 
             Items.Add("None");
 
-            string CurWeapon = Virtual.Save.GarantedSave.Cloths[id + 2];
+            string CurCloth = Virtual.Save.GarantedSave.Cloths[id + 2];
             foreach (string str in Virtual.Save.GarantedSave.ClothBuyed)
             {
                 if (str != "None")
@@ -70,7 +70,7 @@ public class MenuController : MonoBehaviour
             int N = 0;
             for (; N < Items.Count; N++)
             {
-                if (CurWeapon == Items[N]) { break; }
+                if (CurCloth == Items[N]) { break; }
             }
             DropDown.Dropdown.AddOptions(Items);
             DropDown.Dropdown.value = N;
@@ -143,8 +143,8 @@ public class MenuController : MonoBehaviour
         LoadingImage.color = Color.white;
         Save = Virtual.Save;
         Time.timeScale = 1;
-        curHair = GetHairId(Virtual.Save.GarantedSave.Cloths[0]);
-        curFace = GetFaceId(Virtual.Save.GarantedSave.Cloths[1]);
+        curHair = GetHairId(Virtual.Save.GarantedSave.Cloths[(int)ClothType.HairStyle]);
+        curFace = GetFaceId(Virtual.Save.GarantedSave.Cloths[(int)ClothType.Face]);
         if (PlayerPrefs.GetInt("Started") == 0)
         {
             PlayerPrefs.SetInt("Started", 1);
@@ -228,12 +228,12 @@ public class MenuController : MonoBehaviour
             }
             for (int i = 0; i < WeaponChangers.Length; i++)
             {
-                WeaponInfo Save = GetWeaponSave(Virtual.Save.GarantedSave.Weapons[i]);
+                WeaponInfo Info = GetWeaponSave(Virtual.Save.GarantedSave.Weapons[i]);
                 WeaponClass Class = GetWeaponBase(Virtual.Save.GarantedSave.Weapons[i]);
-                WeaponChangers[i].AmmoInfo.enabled = Save != null && Class.NeedAmmoShow;
-                if (Save != null)
+                WeaponChangers[i].AmmoInfo.enabled = Info != null && Class.NeedAmmoShow;
+                if (Info != null)
                 {
-                    WeaponChangers[i].AmmoInfo.text = "" + Save.Ammo + "/" + Save.HasAmmo;
+                    WeaponChangers[i].AmmoInfo.text = "" + Info.Ammo + "/" + Info.HasAmmo;
                     WeaponChangers[i].Image.sprite = Class.Texture2D;
                 }
                 else
@@ -242,8 +242,8 @@ public class MenuController : MonoBehaviour
                 }
             }
 
-            Virtual.Save.GarantedSave.Cloths[0] = Hairs[curHair];
-            Virtual.Save.GarantedSave.Cloths[1] = Faces[curFace];
+            Virtual.Save.GarantedSave.Cloths[(int)ClothType.HairStyle] = Hairs[curHair];
+            Virtual.Save.GarantedSave.Cloths[(int)ClothType.Face] = Faces[curFace];
         }
         for (int i = 0; i < 3; i++)
         {

@@ -8,17 +8,17 @@ public class ProfileControl : MonoBehaviour
     public Text Username;
     public GameObject All;
 
-    Sprite nSprite;
+    Sprite placeholderSprite;
     void Start()
     {
         // Placeholder reference, compared in Update to detect assignment.
-        nSprite = PlayerImg.sprite;
+        placeholderSprite = PlayerImg.sprite;
     }
 
     void Update()
     {
         // Runs only while the placeholder remains, so the avatar sprite is created once.
-        if (PlayerImg.sprite == nSprite)
+        if (PlayerImg.sprite == placeholderSprite)
         {
 
             if (GooglePlayManager.Instance.player != null && GooglePlayManager.Instance.player.hasIconImage)

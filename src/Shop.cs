@@ -9,8 +9,8 @@ public class Shop : MonoBehaviour
     public RectTransform ChildHere;
     List<ReadyItem> ReadyItems = new List<ReadyItem>(0);
     public ItemShopReady ItemReady;
-    Vector3 h, one = Vector3.one;
-    NativeController GC;
+    Vector2 listSize;
+    NativeController Native;
     public ShopBuy ReadyBuyKey;
     SaveLoader Save;
     public static Shop shop;
@@ -28,8 +28,8 @@ public class Shop : MonoBehaviour
         shop = this;
         Save = FindObjectOfType<SaveLoader>();
         NoSecurity.Init();
-        GC = FindObjectOfType<NativeController>();
-        if (!GC.AllProductsAdded)
+        Native = FindObjectOfType<NativeController>();
+        if (!Native.AllProductsAdded)
         {
             for (int i = 0; i < Items.Length; i++)
             {
@@ -37,7 +37,7 @@ public class Shop : MonoBehaviour
                 ReadyBuyKey.id = i;
                 SA_Singleton<AndroidInAppPurchaseManager>.Instance.AddProduct(Item.Key);
             }
-            GC.AllProductsAdded = true;
+            Native.AllProductsAdded = true;
         }
         AndroidInAppPurchaseManager.ActionProductPurchased += OnProductPurchased;
         AndroidInAppPurchaseManager.ActionBillingSetupFinished += OnBillingConnected;
@@ -47,11 +47,11 @@ public class Shop : MonoBehaviour
     {
         if (!InGame)
         {
-            SetCategory(0);
+            SetCategory((int)Category.All);
         }
         else
         {
-            SetCategory(3);
+            SetCategory((int)Category.Ammo);
         }
     }
     private static void OnRetrieveProductsFinised(BillingResult result)
@@ -104,7 +104,7 @@ public class Shop : MonoBehaviour
         shop.AddItem(purchase.SKU);
     }
 
-    WeaponClass GetSaveWeaponClass(string Key)
+    WeaponClass GetInGameWeaponClass(string Key)
     {
         foreach (WeaponClass Item in Weapon.WeaponBase)
         {
@@ -301,14 +301,14 @@ public class Shop : MonoBehaviour
                 break;
         }
     }
-    public void SetCategory(int Ct)
+    public void SetCategory(int categoryIndex)
     {
-        Category Ct1 = (Category)System.Enum.ToObject(typeof(Category), Ct);
-        if (Ct1 == Category.Coins)
+        Category category = (Category)categoryIndex;
+        if (category == Category.Coins)
         {
             SA_Singleton<AndroidInAppPurchaseManager>.Instance.LoadStore(AndroidNativeSettings.Instance.base64EncodedPublicKey);
         }
-        curCategory = Ct1;
+        curCategory = category;
         if (ReadyItems.Count > 0)
         {
             foreach (ReadyItem Item in ReadyItems)
@@ -316,8 +316,8 @@ public class Shop : MonoBehaviour
                 Destroy(Item.Spawned);
             }
             ReadyItems.Clear();
-            h = ChildHere.sizeDelta;
-            h.y = 0;
+            listSize = ChildHere.sizeDelta;
+            listSize.y = 0;
         }
         int id = 0;
         int added = 0;
@@ -325,7 +325,7 @@ public class Shop : MonoBehaviour
         Vector3 Where = new Vector3(0, 0);
         foreach (ItemInShop Item in Items)
         {
-            if (Item.Category == Ct1 || (int)Ct1 == 0)
+            if (Item.Category == category || category == Category.All)
             {
                 if (Item.Category == Category.Ammo)
                 {
@@ -340,7 +340,7 @@ public class Shop : MonoBehaviour
                         }
                         else
                         {
-                            ItemReady.AmmoHas.text = "" + GetSaveWeaponClass(Class.Name).AmmoHas;
+                            ItemReady.AmmoHas.text = "" + GetInGameWeaponClass(Class.Name).AmmoHas;
                         }
                     }
                     else
@@ -361,7 +361,7 @@ public class Shop : MonoBehaviour
                         }
                         else
                         {
-                            ItemReady.AmmoHas.text = "" + GetSaveWeaponClass(Class.Name).AmmoHas;
+                            ItemReady.AmmoHas.text = "" + GetInGameWeaponClass(Class.Name).AmmoHas;
                         }
                     }
                     else
@@ -409,7 +409,7 @@ public class Shop : MonoBehaviour
                 }
                 Where.z = 0;
 
-                rt.localScale = one;
+                rt.localScale = Vector3.one;
                 rt.anchoredPosition3D = Where;
                 rt.rotation = ChildHere.rotation;
 
@@ -420,16 +420,16 @@ public class Shop : MonoBehaviour
             }
             id++;
         }
-        h = ChildHere.sizeDelta;
+        listSize = ChildHere.sizeDelta;
         if (!InGame)
         {
-            h.y = 100 * added;
+            listSize.y = 100 * added;
         }
         else
         {
-            h.y = 33 * added;
+            listSize.y = 33 * added;
         }
-        ChildHere.sizeDelta = h;
+        ChildHere.sizeDelta = listSize;
     }
     private void LateUpdate()
     {
