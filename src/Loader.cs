@@ -50,11 +50,11 @@ public class Loader : MonoBehaviour
                     {
                         foreach (ControlPoint Point in Points)
                         {
-                            foreach (SaveControlPoint Save in Info.SaveControlPoint)
+                            foreach (SaveControlPoint PointSave in Info.SaveControlPoint)
                             {
-                                if (Save.Id == Point.MyId)
+                                if (PointSave.Id == Point.MyId)
                                 {
-                                    Point.WasActivated = Save.Activated;
+                                    Point.WasActivated = PointSave.Activated;
                                 }
                             }
                         }
@@ -63,27 +63,27 @@ public class Loader : MonoBehaviour
                     {
                         foreach (TrutterSave tSave in Info.Trutter)
                         {
-                            foreach (TrutterControl Point in trutters)
+                            foreach (TrutterControl Control in trutters)
                             {
-                                if (Point.MyId == tSave.id)
+                                if (Control.MyId == tSave.id)
                                 {
-                                    Point.Death = tSave.Explosed;
+                                    Control.Death = tSave.Explosed;
                                 }
                             }
                         }
                     }
                     if (Info.Bombs != null && Info.Bombs.Length > 0)
                     {
-                        foreach (BombSave Tutter in Info.Bombs)
+                        foreach (BombSave bSave in Info.Bombs)
                         {
                             foreach (BombController Bomb in Bombs)
                             {
-                                if (Tutter.Name == Bomb.Name)
+                                if (bSave.Name == Bomb.Name)
                                 {
-                                    Bomb.Explosed = Tutter.Explosed;
-                                    for (int I = 0; I < Tutter.Actived.Length; I++)
+                                    Bomb.Explosed = bSave.Explosed;
+                                    for (int I = 0; I < bSave.Actived.Length; I++)
                                     {
-                                        Bomb.Bombs[I].Armed = Tutter.Actived[I];
+                                        Bomb.Bombs[I].Armed = bSave.Actived[I];
                                     }
                                 }
                             }
@@ -152,12 +152,12 @@ public class Loader : MonoBehaviour
     }
     public void AutoSave()
     {
-        List<SaveControlPoint> Save = new List<SaveControlPoint>(0);
+        List<SaveControlPoint> PointSaves = new List<SaveControlPoint>(0);
         foreach (ControlPoint Point in Points)
         {
-            Save.Add(new SaveControlPoint(Point.MyId, Point.WasActivated));
+            PointSaves.Add(new SaveControlPoint(Point.MyId, Point.WasActivated));
         }
-        Info.SaveControlPoint = Save.ToArray();
+        Info.SaveControlPoint = PointSaves.ToArray();
         Info.Health = Health.Health;
         Info.Armor = Health.Armor;
         Info.HasBombs = Weapon.HasBombs;
@@ -174,7 +174,6 @@ public class Loader : MonoBehaviour
             tmp.Add(new WeaponInfo(Class.Name,Class.AmmoIn,Class.AmmoHas));
         }
         Info.Weapons = tmp.ToArray();
-        Weapon.WeaponHas = Weapon.WeaponHas;
         List<BombSave> SaveBombs = new List<BombSave>(0);
         List<bool> TmpBool = new List<bool>(0);
         foreach (BombController Controller in Bombs)
@@ -187,12 +186,12 @@ public class Loader : MonoBehaviour
             SaveBombs.Add(new BombSave(Controller.Name, Controller.Explosed, TmpBool.ToArray()));
         }
         Info.Bombs = SaveBombs.ToArray();
-        List<TrutterSave> Trutters = new List<TrutterSave>(0);
+        List<TrutterSave> TrutterSaves = new List<TrutterSave>(0);
         foreach (TrutterControl Control in trutters)
         {
-            Trutters.Add(new TrutterSave(Control.MyId, Control.Death));
+            TrutterSaves.Add(new TrutterSave(Control.MyId, Control.Death));
         }
-        Info.Trutter = Trutters.ToArray();
+        Info.Trutter = TrutterSaves.ToArray();
         Info.transform = new SaveTransform(tr.position, tr.rotation);
         Info.WeatherTime = Virtual.Weather.startTime;
         Info.SceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 public class Mobile : MonoBehaviour {
     public Vector2 Move;
     public Vector2 Rotation;
-    Vector2 zero;
     List<KeyCode> getKeyDown = new List<KeyCode>(0);
     List<KeyCode> getKey = new List<KeyCode>(0);
     float halfScreen;
@@ -62,7 +61,7 @@ public class Mobile : MonoBehaviour {
 
     public void EndMovePlayer()
     {
-        Move = zero;
+        Move = Vector2.zero;
     }
     bool LastRun;
 	// Update is called once per frame
@@ -125,7 +124,7 @@ public class Mobile : MonoBehaviour {
                 }
             }
             if(!hasRotate)
-                Rotation = zero;
+                Rotation = Vector2.zero;
         }
     }
     public bool GetKeyDown(KeyCode code)
