@@ -171,8 +171,7 @@ public class TPSA_MeleeWeapon : MonoBehaviour
 
             if (Physics.Linecast(RaycastStartPosition.position, RaycastEndPosition.position, out Rayhit, hitLayer))
             {
-                GameObject actualobj = Rayhit.collider.gameObject;
-                Pc.HitEnemyWithMelee(actualobj, Rayhit);
+                Pc.HitEnemyWithMelee(Rayhit.collider.gameObject, Rayhit);
             }
         } else
         {

@@ -84,11 +84,11 @@ public class TPSA_PlayerGUI : MonoBehaviour
             Bullets.enabled = false;
         }
 
-        float healthInCircleTest = PController.Health / PController.MaxHealth;
+        float healthFraction = PController.Health / PController.MaxHealth;
 
-        HealthCircle.fillAmount = healthInCircleTest;
+        HealthCircle.fillAmount = healthFraction;
 
-        HealthCircle.color = Color.Lerp(start, end, healthInCircleTest);
+        HealthCircle.color = Color.Lerp(start, end, healthFraction);
 
         if (Bullets.enabled == true)
         {

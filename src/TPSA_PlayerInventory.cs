@@ -374,7 +374,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
         int itemPosition = 0;
         
 
-        int lenghtItems = PController.PWController.Weapons.Length;
+        int weaponCount = PController.PWController.Weapons.Length;
 
         x = 9;
         y = -10;
@@ -382,7 +382,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
 
         for (int j = 0; j < NumberOfLines; j++)
         {
-            if(itemPosition + 1 >= lenghtItems)
+            if(itemPosition + 1 >= weaponCount)
             {
                 break;
             }
@@ -391,7 +391,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
             {
 
                 //Check if not close to end of array
-                if(itemPosition + 1 >= lenghtItems)
+                if(itemPosition + 1 >= weaponCount)
                 {
                     break;
                 }
@@ -652,11 +652,11 @@ public class TPSA_PlayerInventory : MonoBehaviour
     /// <param name="id">Identifier.</param>
     public TPSA_InventoryItem GetIInventoryItemByType(TPSA_Object.Type type, int id = 0)
     {
-        int lengthWeps = Items.Count;
+        int itemCount = Items.Count;
 
-        if(lengthWeps > 0)
+        if(itemCount > 0)
         {
-            for(int i = 0; i < lengthWeps; i++)
+            for(int i = 0; i < itemCount; i++)
             {
                 if(id > 0)
                 {

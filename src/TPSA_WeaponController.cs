@@ -34,7 +34,7 @@ public class TPSA_WeaponController : MonoBehaviour
     private RaycastHit currentRaycastHit;
     private float fieldOfViewOriginal;
     private TPSA_InventoryItem inventoryItem;
-    private GameObject physicsObjects;
+    private GameObject lastPhysicsFireObject;
     //methods===================================
     void Start()
     {   
@@ -105,11 +105,11 @@ public class TPSA_WeaponController : MonoBehaviour
         // Pushes the most recent physics projectile every physics step while it stays active.
         // Random.Range(1, 50) with ints gives 1 to 49, so with Power 100 the force is 101 to 149
         // per step.
-        if (physicsObjects != null)
+        if (lastPhysicsFireObject != null)
         {
-            if (physicsObjects.activeSelf)
+            if (lastPhysicsFireObject.activeSelf)
             {
-                TPSA_PhysicsFireObject pfo = physicsObjects.GetComponent<TPSA_PhysicsFireObject>();
+                TPSA_PhysicsFireObject pfo = lastPhysicsFireObject.GetComponent<TPSA_PhysicsFireObject>();
                 if (pfo == null || CurrentSelectedWeapon == null)
                     return;
                 if (CurrentSelectedWeapon.PhysicsFireObjectPosition != null)
@@ -543,8 +543,7 @@ public class TPSA_WeaponController : MonoBehaviour
     //called when an item is dropped in the _scene or picked up via trigger
     public TPSA_WeaponConfig PickUpWeapon(int weaponId)
     {
-        TPSA_WeaponConfig[] wConfigs = Weapons;
-        foreach (TPSA_WeaponConfig wconfig in wConfigs)
+        foreach (TPSA_WeaponConfig wconfig in Weapons)
         {
             if (wconfig.WeaponId == weaponId)
             {
@@ -564,8 +563,7 @@ public class TPSA_WeaponController : MonoBehaviour
     /// </summary>
     public TPSA_WeaponConfig SelectWeaponByType(TPSA_BulletType.Type tp)
     {
-        TPSA_WeaponConfig[] wConfigs = Weapons;
-        foreach (TPSA_WeaponConfig wconfig in wConfigs)
+        foreach (TPSA_WeaponConfig wconfig in Weapons)
         {
             if (wconfig.BulletType == tp)
             {
@@ -584,28 +582,28 @@ public class TPSA_WeaponController : MonoBehaviour
         RaycastHit hit;
         // Aims through the centre of the viewport of Camera.main.
         var ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
-        bool doRaycast = false;
+        bool hitTaggedCollider = false;
 
         if (Physics.Raycast(ray, out hit, _range, ValidLayers))
         {
             // Only tagged colliders count. An untagged hit leaves DistanceToTarget at its last
-            // value and doRaycast false.
+            // value and hitTaggedCollider false.
             if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged")
             {
                 string tag = hit.collider.tag;
-                doRaycast = true;
+                hitTaggedCollider = true;
                 // Distance is measured from the character, not the camera.
                 DistanceToTarget = Vector3.Distance(hit.point, PController.AimController.Character.position);
             }
         }
         else
         {
-            doRaycast = false;
+            hitTaggedCollider = false;
             DistanceToTarget = _range;
         }
 
         // True only for a tagged hit closer than MinimumDistanceToAim, which is 3.2 by default.
-        if (DistanceToTarget > 0 && DistanceToTarget < MinimumDistanceToAim && doRaycast == true)
+        if (DistanceToTarget > 0 && DistanceToTarget < MinimumDistanceToAim && hitTaggedCollider == true)
         {
             ReachMinimumDistance = true;
         }
@@ -619,9 +617,8 @@ public class TPSA_WeaponController : MonoBehaviour
     {
         // The particle's up axis follows the surface normal. Parenting it to the hit object makes
         // it move with that object.
-        Quaternion rotation1 = Quaternion.FromToRotation(Vector3.up, hit.normal);
-        Vector3 position = hit.point;
-        GameObject gm = (GameObject)MonoBehaviour.Instantiate(particle, position, rotation1);
+        Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+        GameObject gm = (GameObject)MonoBehaviour.Instantiate(particle, hit.point, rotation);
         gm.transform.parent = hit.transform;
         return gm;
     }
@@ -657,23 +654,23 @@ public class TPSA_WeaponController : MonoBehaviour
             // Each pellet gets its own spread. With Accuracy 0.02, both viewport coordinates fall
             // between 0.48 and 0.52.
             Ray ray = PController.PCamera.CameraObject.ViewportPointToRay(new Vector3(0.5f + Random.Range(-CurrentSelectedWeapon.Accuracy, CurrentSelectedWeapon.Accuracy), 0.5f + Random.Range(-CurrentSelectedWeapon.Accuracy, CurrentSelectedWeapon.Accuracy), 0));
-            Vector3 vel;
+            Vector3 toMuzzle;
             //Bullet rifle shot
             if (Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange))
             {
-                // vel points from the hit back toward the muzzle, so the force -Power * vel pushes
+                // toMuzzle points from the hit back toward the muzzle, so the force -Power * toMuzzle pushes
                 // the body away from the shooter.
-                vel = (-(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position)).normalized;
+                toMuzzle = (-(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position)).normalized;
                 if (hit.rigidbody)
                 {
-                    hit.rigidbody.AddForceAtPosition(-CurrentSelectedWeapon.Power * vel, hit.point);
+                    hit.rigidbody.AddForceAtPosition(-CurrentSelectedWeapon.Power * toMuzzle, hit.point);
                 }
                 //IMPACTS STUFF
                 if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged")
                 {   
                     // Random.Range with ints returns 0 to 5, so the test passes on 0 or 3, a 1 in
                     // 3 chance.
-                    int number = (int)Random.Range(0, 6);
+                    int number = Random.Range(0, 6);
                     if (number == 0 || number == 3 || number == 6)
                     {
                         if (lastTimePlayedFX < Time.time)
@@ -739,7 +736,7 @@ public class TPSA_WeaponController : MonoBehaviour
             rb.GetComponent<Collider>().isTrigger = false;
             // Only the latest clone is kept. FixedUpdate keeps pushing it, and earlier clones
             // receive no more force.
-            physicsObjects = clone;
+            lastPhysicsFireObject = clone;
         }
     }
 
