@@ -20,7 +20,7 @@ public class WaypointManager : MonoBehaviour {
                 end = 0;
             }
             NavMeshPath p = new NavMeshPath();
-            NavMesh.CalculatePath(waypointList[start].transform.position, waypointList[end].transform.position, -1, p);
+            NavMesh.CalculatePath(waypointList[start].transform.position, waypointList[end].transform.position, NavMesh.AllAreas, p);
             for (int i = 0; i < p.corners.Length; i++)
             {
                 path.Add(p.corners[i]);

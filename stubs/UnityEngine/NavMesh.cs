@@ -12,6 +12,7 @@ namespace UnityEngine
 
 	public static class NavMesh
 	{
+		public const int AllAreas = -1;
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
 		{
 			path.corners = new Vector3[] { sourcePosition, targetPosition };
