@@ -241,7 +241,7 @@ public static partial class Scenes
 
 		Clothes(p, bodyGo.transform, view, false);
 
-		// What other clients see of this player (job 14)
+		// What other clients see of this player
 		p.AddComponent<SyncPos>().Type = SyncType.Both;
 		EnemyShower es = bodyGo.AddComponent<EnemyShower>();
 		es.View = view;

@@ -34,7 +34,7 @@
 //   Chat: SendIT;  ChatInput text s
 //   Bomb1, Bomb2 (BombMain): Armed true
 //   KitPlayer: position x,y,z;  Slot(Clone)#n OnClick, OnPointerEnter
-//   Another player (job 14), after hosting: remote join Bob; remote rpc Chat AddCon Bob; remote spawn Bob Player 10,0,0;
+//   Another player, after hosting: remote join Bob; remote rpc Chat AddCon Bob; remote spawn Bob Player 10,0,0;
 //        remote set Bob Kill 0; remote set Bob Dead 0;
 //        remote rpc Player(Clone)#1 Sync 0,90,0 12,0,3 (rotation, position);  ... SyncNewWeapon 1;  ... UpdateCloth <11 names>;
 //        ... SyncAnimation 0 1 0 false;  remote rpc Player(Clone) MPApplyDamage 200 false Bob AK;  remote leave Bob

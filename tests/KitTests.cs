@@ -26,7 +26,7 @@ public class KitTests : GameTest
 	}
 
 	[Fact]
-	public void Job34_InventoryOpensMovesAndDescribes()
+	public void InventoryOpensMovesAndDescribes()
 	{
 		Kit(5, 10, 15);
 		Assert.Equal(18, inv.Items.Count);
@@ -77,7 +77,7 @@ public class KitTests : GameTest
 	}
 
 	[Fact]
-	public void Job35_WeaponsFireReloadSelectAndScope()
+	public void WeaponsFireReloadSelectAndScope()
 	{
 		Kit(5, 10, 25);
 		Assert.Equal("Sniper", wc.CurrentSelectedWeapon.Name);
@@ -115,7 +115,7 @@ public class KitTests : GameTest
 	}
 
 	[Fact]
-	public void Job36_HudShowsBulletsWeaponHealthAndPickup()
+	public void HudShowsBulletsWeaponHealthAndPickup()
 	{
 		Kit(5);
 		Assert.Contains("7 / 0", Screen);
@@ -132,7 +132,7 @@ public class KitTests : GameTest
 	}
 
 	[Fact]
-	public void Job37_KeysMeleeAndProjectiles()
+	public void KeysMeleeAndProjectiles()
 	{
 		Kit(20, 30, 35, 40);
 		TPSA_KeyConfig key = Get<TPSA_PlayerKeysController>("KitPlayer").Keys[0];

@@ -21,7 +21,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job01_MainMenuChangesPagesOpensBoardsAndQuits()
+	public void MainMenuChangesPagesOpensBoardsAndQuits()
 	{
 		MenuController mc = Get<MenuController>("Menu");
 		foreach (string page in new[] { "Options", "Multiplayer", "Shop", "Menu" })
@@ -43,7 +43,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_CustomizeChangesHairFaceClothAndWeapon()
+	public void CustomizeChangesHairFaceClothAndWeapon()
 	{
 		Do("Shop TryBuy 4", "Shop TryBuy 3", "Menu ChangeMenu Customize", "Menu ChangeHair 1", "Menu ChangeFace -1");
 		Assert.Equal("Hair2", G.Cloths[0]);
@@ -82,7 +82,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_OptionsQualitySensetivityAndDeleteSave()
+	public void OptionsQualitySensetivityAndDeleteSave()
 	{
 		MenuController mc = Get<MenuController>("Menu");
 		Assert.Equal(1.5f, mc.Sensetivity.value);
@@ -116,7 +116,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_ShopListsAndBuysWithCoinsAndSaves()
+	public void ShopListsAndBuysWithCoinsAndSaves()
 	{
 		Do("Menu ChangeMenu Shop", "Shop SetCategory 1");
 		Assert.Contains("Pistol", Screen);
@@ -166,7 +166,7 @@ public class MenuTests : GameTest
 
 	// Billing answers unpaid; only a paid answer carrying a payload the game issued adds the pack, and only once.
 	[Fact]
-	public void Job04_RealMoneyNeedsAPaidAnswerWithTheIssuedPayload()
+	public void RealMoneyNeedsAPaidAnswerWithTheIssuedPayload()
 	{
 		string payload = null;
 		Action<BillingResult> capture = r => payload = r.purchase.developerPayload;
@@ -193,7 +193,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job05_SingleplayerShowsLoadingAndLoadsMission1()
+	public void SingleplayerShowsLoadingAndLoadsMission1()
 	{
 		GameObject loading = Get<MenuController>("Menu").Loading;
 		Do("Menu ChangeMenu Singleplayer", "wait 0.5");
@@ -219,7 +219,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job06_GooglePlaySignedOut()
+	public void GooglePlaySignedOut()
 	{
 		Do("wait 3", "Native ShowAllLeaderboard");
 		Assert.Contains("Google Play: submit score 1 to leaderboard YOUR_LEADERBOARD_ID", Log);

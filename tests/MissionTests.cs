@@ -24,7 +24,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job25_KillAndDestroyMissionsEndThenHelicopterWaves()
+	public void KillAndDestroyMissionsEndThenHelicopterWaves()
 	{
 		Mission(3.1f);
 		MissionLocal ml = Get<MissionLocal>("Missions");
@@ -41,7 +41,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job26_CheckpointSavesOnceAndReloadRestores()
+	public void CheckpointSavesOnceAndReloadRestores()
 	{
 		Mission(3.1f);
 		Do("Player position 100,0,108", "wait 1", "Player SetKey Mouse0", "Player SetKeyUp Mouse0", "wait 0.5",
@@ -77,7 +77,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job27_IntroPlaysOnceThenStartsTheLevel()
+	public void IntroPlaysOnceThenStartsTheLevel()
 	{
 		Mission(0.1f);
 		Assert.NotNull(Obj("Intro"));
@@ -94,7 +94,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job28_SoldierPatrolsSpotsFiresAndDies()
+	public void SoldierPatrolsSpotsFiresAndDies()
 	{
 		Mission(3.1f);
 		Soldier_Main s = Get<Soldier_Main>("Soldier");
@@ -164,7 +164,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job29_ZombieChasesBitesGivesUpAndDies()
+	public void ZombieChasesBitesGivesUpAndDies()
 	{
 		Mission(3.1f);
 		AIMain z = Get<AIMain>("Zombie");
@@ -203,7 +203,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job30_TurretWakesNearFiresAndExplodes()
+	public void TurretWakesNearFiresAndExplodes()
 	{
 		Mission(3.1f);
 		TrutterControl tc = Get<TrutterControl>("Turret");
@@ -220,7 +220,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job31_ArmedSiteShowsTimerThenExplodesAndIsRemoved()
+	public void ArmedSiteShowsTimerThenExplodesAndIsRemoved()
 	{
 		Mission(3.1f);
 		BombController site = Get<BombController>("BombSite");
@@ -252,7 +252,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job32_ShotBarrelExplodesDamagesAroundAndHides()
+	public void ShotBarrelExplodesDamagesAroundAndHides()
 	{
 		Mission(3.1f);
 		Exploser ex = Get<Exploser>("Barrel");
@@ -278,7 +278,7 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void Job33_WeatherFollowsSavesSunShaftsWaterAndLevelKeys()
+	public void WeatherFollowsSavesSunShaftsWaterAndLevelKeys()
 	{
 		Mission(3.1f);
 		Behaviour shafts = Get<UnityStandardAssets.ImageEffects.SunShafts>("PlayerCamera");

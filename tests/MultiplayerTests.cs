@@ -44,7 +44,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_HostStartsServerAndSpawnsNamedPlayer()
+	public void HostStartsServerAndSpawnsNamedPlayer()
 	{
 		HostRoom("Bob", "Host7", "NetworkManager MaxPlayers 6", "NetworkManager ServerPort 25001", "NetworkManager ChangeMap 0", "NetworkManager ChangeGameMode 0");
 		ServerInfo info = new ServerInfo(PhotonNetwork.room.name);
@@ -79,7 +79,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_ServerListShowsLeftRoomWithThePlayerStillIn()
+	public void ServerListShowsLeftRoomWithThePlayerStillIn()
 	{
 		HostRoom("Ann", "List8", "NetworkManager MaxPlayers 6", "NetworkManager PasswordProtected true", "NetworkManager Password pw");
 		Do("remote join Bob", "GameController ChangeMenu MainMenu", "wait 2", "Menu ChangeMenu Multiplayer");
@@ -105,7 +105,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_JoinOpenRoomFromList()
+	public void JoinOpenRoomFromList()
 	{
 		HostAndLeave("Join9");
 		Assert.False(PhotonNetwork.inRoom);
@@ -133,7 +133,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_ChatOpensWithYAndPostsNamedText()
+	public void ChatOpensWithYAndPostsNamedText()
 	{
 		HostRoom("Cid", "Chat10");
 		ChatSystem chat = Get<ChatSystem>("Chat");
@@ -151,7 +151,7 @@ public class MultiplayerTests : GameTest
 
 	// Another client's player: its copy here takes no input, shows its name, follows its Sync and cloth RPCs, and goes when it leaves.
 	[Fact]
-	public void Job14_AnotherPlayersCopyMovesDressesAndLeaves()
+	public void AnotherPlayersCopyMovesDressesAndLeaves()
 	{
 		HostRoom("Hal", "Copy14");
 		Do("remote join Bob", "remote spawn Bob Player 10,0,0", "wait 0.5");
@@ -172,7 +172,7 @@ public class MultiplayerTests : GameTest
 
 	// The owner's synced rigidbody keeps its physics.
 	[Fact]
-	public void Job14_OwnSyncedBodyKeepsItsPhysics()
+	public void OwnSyncedBodyKeepsItsPhysics()
 	{
 		HostRoom("Jo", "Body14");
 		Rigidbody rg = new GameObject("Car").AddComponent<Rigidbody>();
@@ -200,7 +200,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_FfaRoundScoreboardTimerWinnerAndReset()
+	public void FfaRoundScoreboardTimerWinnerAndReset()
 	{
 		HostRoom("Dan", "Ffa11");
 		int score = PhotonNetwork.player.GetScore();
@@ -223,7 +223,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_ScoreboardListsTopScoreFirst()
+	public void ScoreboardListsTopScoreFirst()
 	{
 		HostRoom("Kim", "Top11");
 		Do("remote join Bob", "remote set Bob score 99", "GameController ChangeMenu GameMode", "wait 0.2");
@@ -231,7 +231,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_KillFeedShowsKillThenHides()
+	public void KillFeedShowsKillThenHides()
 	{
 		HostRoom("Eve", "Feed12");
 		KillPlayer();
@@ -251,7 +251,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_DeathShowsCountdownThenRespawnsAtSpawnPoint()
+	public void DeathShowsCountdownThenRespawnsAtSpawnPoint()
 	{
 		HostRoom("Fay", "Dead13");
 		Get<MainHealth>("Player(Clone)").View.RPC("ApplyDamage", PhotonTargets.All, 200f, false);

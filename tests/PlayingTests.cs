@@ -22,7 +22,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_WalkRunStrafeCrouch()
+	public void WalkRunStrafeCrouch()
 	{
 		Mission(8);
 		Transform p = Obj("Player").transform;
@@ -50,7 +50,7 @@ public class PlayingTests : GameTest
 
 	// Touch look: a drag on the right half turns the player, only while the HUD (Game) is up.
 	[Fact]
-	public void Job15_TouchLookOnRightHalfOnlyInGame()
+	public void TouchLookOnRightHalfOnlyInGame()
 	{
 		Mission(8);
 		Transform p = Obj("Player").transform;
@@ -66,7 +66,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_WeaponSwitchStepsThroughLoadout()
+	public void WeaponSwitchStepsThroughLoadout()
 	{
 		Mission(8);
 		Weapons w = W;
@@ -90,7 +90,7 @@ public class PlayingTests : GameTest
 
 	// A second press during the lower/raise is ignored; the last weapon wraps to the first.
 	[Fact]
-	public void Job16_PressDuringSwapIgnoredAndWraps()
+	public void PressDuringSwapIgnoredAndWraps()
 	{
 		Mission(8);
 		Weapons w = W;
@@ -101,7 +101,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_GunQueueFireEmptyClickReloadAndHit()
+	public void GunQueueFireEmptyClickReloadAndHit()
 	{
 		Mission(8);
 		Weapons w = W;
@@ -128,7 +128,7 @@ public class PlayingTests : GameTest
 
 	// Too little for a full magazine: all of it goes in, the reserve is emptied.
 	[Fact]
-	public void Job17_ReloadWithShortReserveTakesAll()
+	public void ReloadWithShortReserveTakesAll()
 	{
 		Mission(8);
 		WeaponClass ak = W.GetWeapon("AK");
@@ -140,7 +140,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_AxeSwingDamagesTurret()
+	public void AxeSwingDamagesTurret()
 	{
 		Mission(8);
 		TrutterControl turret = Get<TrutterControl>("Turret");
@@ -152,7 +152,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_FlamethrowerBurnsSoldierAndUsesFuel()
+	public void FlamethrowerBurnsSoldierAndUsesFuel()
 	{
 		Mission(8);
 		Soldier_Main s = Get<Soldier_Main>("Soldier");
@@ -174,7 +174,7 @@ public class PlayingTests : GameTest
 
 	// The flame's damage per once-a-second tick is its DMG (50): the turret (60) is left at 10.
 	[Fact]
-	public void Job19_FlamethrowerTickDealsFullDamage()
+	public void FlamethrowerTickDealsFullDamage()
 	{
 		Mission(8);
 		TrutterControl turret = Get<TrutterControl>("Turret");
@@ -183,7 +183,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_GrenadeExplodesOnContactDamagesInRadius()
+	public void GrenadeExplodesOnContactDamagesInRadius()
 	{
 		Mission(8);
 		Do("Player SetKeyDown Alpha0", "wait 1", "Player SetKeyDown Mouse0", "wait 0.3");
@@ -198,7 +198,7 @@ public class PlayingTests : GameTest
 
 	// A grenade's damage to a player is its DMG.
 	[Fact]
-	public void Job20_GrenadeDamagesPlayerByItsDMG()
+	public void GrenadeDamagesPlayerByItsDMG()
 	{
 		Scenes.Asset("ThrownGrenade").GetComponent<GrenadeExploser>().DMG = 20;
 		Mission(8);
@@ -219,7 +219,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job21_AmmoPickupTakesWhatFits()
+	public void AmmoPickupTakesWhatFits()
 	{
 		Mission(8);
 		PickupTakesWhatFits(W);
@@ -227,7 +227,7 @@ public class PlayingTests : GameTest
 
 	// A small item is emptied; one too far (over 2 m) or of a weapon not held is left alone.
 	[Fact]
-	public void Job21_PickupEmptiesSmallItemSkipsFarAndUnheld()
+	public void PickupEmptiesSmallItemSkipsFarAndUnheld()
 	{
 		Mission(8);
 		WeaponClass ak = W.GetWeapon("AK");
@@ -245,7 +245,7 @@ public class PlayingTests : GameTest
 
 	// In a room the item is reduced here too, so it cannot fill the reserve again.
 	[Fact]
-	public void Job21_PickupInRoomReducesItem()
+	public void PickupInRoomReducesItem()
 	{
 		HostRoom("Ann", "R21");
 		Do("Player(Clone) position 100,0,100");
@@ -267,7 +267,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job22_ArmorFirstThenHealthThenDeath()
+	public void ArmorFirstThenHealthThenDeath()
 	{
 		Mission(8);
 		MainHealth h = Get<MainHealth>("Player");
@@ -282,7 +282,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job23_HudTimerShowsMinutesSeconds()
+	public void HudTimerShowsMinutesSeconds()
 	{
 		Mission(8);
 		Weapons w = W;
@@ -297,7 +297,7 @@ public class PlayingTests : GameTest
 	}
 
 	[Fact]
-	public void Job24_InGameMenuPagesRestartAndMainMenu()
+	public void InGameMenuPagesRestartAndMainMenu()
 	{
 		Mission(8);
 		GameController gc = Get<GameController>("GameController");
