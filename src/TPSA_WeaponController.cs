@@ -590,7 +590,6 @@ public class TPSA_WeaponController : MonoBehaviour
             // value and hitTaggedCollider false.
             if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged")
             {
-                string tag = hit.collider.tag;
                 hitTaggedCollider = true;
                 // Distance is measured from the character, not the camera.
                 DistanceToTarget = Vector3.Distance(hit.point, PController.AimController.Character.position);
